@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MiniJSON;
 using GalsafenUtils;
 
 /// <summary>
@@ -25,6 +24,7 @@ public class BuyGoldManager : MonoBehaviour
         White = this.transform.FindChild("White").gameObject;
 
         MINIGAME_JUMP_MANAGER.inst._BuyGoldManager = this;
+        GoogleIAB.purchaseSucceededEvent += InappSuccess;
         
         // Once the no-ads purchase is recorded in PlayerPrefs, its button stays hidden for the
         // life of this panel.
