@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MiniJSON;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 

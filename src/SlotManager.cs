@@ -374,7 +374,7 @@ public class SlotManager : MonoBehaviour {
 					// The ad offer is made at most once per opening, because _bAd stays true until
 					// SlotClose. Even then, the button appears only about half the time
 					// (Random.Range(0,10) < 5).
-					if(ZioUtils.AdHelper.CheckEnableAd() && _bAd == false)
+					if(GalsafenUtils.AdHelper.CheckEnableAd() && _bAd == false)
 					{
                        _bAd = true;
                        if (Random.Range(0, 10) < 5)
@@ -407,7 +407,7 @@ public class SlotManager : MonoBehaviour {
 		
 		MonoSingleton<AudioManager>.inst.AudioPlay(AudioManager.SoundEff._ClickClip);
 		
-		ZioUtils.AdHelper.Show(OnFinishAd);
+		GalsafenUtils.AdHelper.Show(OnFinishAd);
 		
 		LeanTween.cancel(ShowAd);
 		ShowAd.SetActive(false);

@@ -51,7 +51,7 @@ public class SplashManager : MonoSingleton<SplashManager> {
 	{
 		FB.Init();
 		
-		ZioUtils.AdHelper.Initialize();
+		GalsafenUtils.AdHelper.Initialize();
 		GoogleManager.SharedInstance.Initialize();
 
 		// Each child is looked up only if present, but LangChange and Anim use these fields

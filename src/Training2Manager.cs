@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BraroRa;
+using GalsafenUtils;
 
 public class Training2Manager : MonoBehaviour
 {
