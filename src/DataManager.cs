@@ -264,7 +264,7 @@ public class DataManager : ScriptableObject
                 break;
         }
 
-        return (sum & 1 << index) > 0;
+        return (sum & 1 << index) != 0;
     }
 
     public void SetCollection(int index, bool state)
