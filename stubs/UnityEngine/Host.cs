@@ -110,15 +110,22 @@ namespace UnityEngine
 
 		// ---- collisions and triggers ----
 
-		// OnCollisionEnter2D to both; the lander's contact normal points up (a top contact).
-		public static void Land(string path, string onPath)
+		// OnCollisionEnter2D to both; the lander's contact normal points up (a top contact). With
+		// seconds, the contact stays that long: OnCollisionStay2D to both before each frame.
+		public static void Land(string path, string onPath, float seconds = 0f)
 		{
 			GameObject a = Need(path), b = Need(onPath);
-			Vector3 pa = a.transform.position, pb = b.transform.position;
+			Vector3 pa = a.transform.position;
 			Collision2D forA = Collision(b, new Vector2(pa.x, pa.y), new Vector2(0f, 1f));
 			Collision2D forB = Collision(a, new Vector2(pa.x, pa.y), new Vector2(0f, -1f));
 			Deliver(a, "OnCollisionEnter2D", forA);
 			Deliver(b, "OnCollisionEnter2D", forB);
+			for (int i = (int)Math.Round(seconds * 60.0); i > 0; i--)
+			{
+				Deliver(a, "OnCollisionStay2D", forA);
+				Deliver(b, "OnCollisionStay2D", forB);
+				Runtime.Frame();
+			}
 		}
 
 		static Collision2D Collision(GameObject other, Vector2 point, Vector2 normal)
