@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test boots a fresh world on the engine stand-in, with its own data folder and a seeded
+/// Random, and drives the game through the host as a player would.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string DataFolder;
+	readonly TextWriter console = Console.Out;
+
+	protected GameTest()
+	{
+		DataFolder = Path.Combine(Path.GetTempPath(), "jumptest-" + Guid.NewGuid().ToString("N"));
+		Host.Boot(DataFolder, 1);
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Host.Boot();
+		try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+	}
+
+	/// <summary>
+	/// The game always starts at the title, whose managers (options, audio, analytics) live on in
+	/// every scene; this goes on to the scene asked for from there.
+	/// </summary>
+	protected static void StartAt(string scene)
+	{
+		Host.Load("Splash");
+		if (scene != "Splash") Host.Load(scene);
+	}
+
+	protected static GameObject Find(string path)
+	{
+		GameObject go = Host.Find(path);
+		Assert.True((object)go != null, "no object at " + path);
+		return go;
+	}
+
+	// What the game logs (Debug.Log prints to the console) from now until the test ends.
+	protected StringWriter CaptureLog()
+	{
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		return log;
+	}
+
+	protected static bool Active(string path)
+	{
+		return Find(path).activeInHierarchy;
+	}
+}
