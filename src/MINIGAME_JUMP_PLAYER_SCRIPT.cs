@@ -361,15 +361,15 @@ public class MINIGAME_JUMP_PLAYER_SCRIPT : MonoBehaviour {
 			}
 			_jumpForce = 10;
 		}
-		// Charging adds 1 per frame until the force passes the limit, so charge speed depends on
-		// frame rate. With limit 60 the force runs 10, 11 … 61 and then stops.
-		if (_state == State.eCharging && _jumpForce <= _jumpForceLimite)
+		// Charging adds 1 per frame until the force reaches the limit, so charge speed depends on
+		// frame rate. With limit 60 the force runs 10, 11 … 60 and then stops.
+		if (_state == State.eCharging && _jumpForce < _jumpForceLimite)
 		{
 			_jumpForce++;
 			GaugeObject.transform.rotation = Quaternion.identity;
 			// This reduces to _jumpForce / _maxLimite, so the bar fills to the same fraction as
-			// the clipped background from Start. Example: force 61, limit 60, max 100 gives 61/60
-			// * 0.6 = 0.61.
+			// the clipped background from Start. Example: force 60, limit 60, max 100 gives 60/60
+			// * 0.6 = 0.6.
 			GaugeProgressbar.Value = _jumpForce / _jumpForceLimite * (_jumpForceLimite / _maxLimite);
 		}
 		if (_state == State.eCharging && !_bTouch)
