@@ -120,7 +120,7 @@ namespace UnityEngine
 			Collision2D forB = Collision(a, new Vector2(pa.x, pa.y), new Vector2(0f, -1f));
 			Deliver(a, "OnCollisionEnter2D", forA);
 			Deliver(b, "OnCollisionEnter2D", forB);
-			for (int i = (int)Math.Round(seconds * 60.0); i > 0; i--)
+			for (int i = (int)Math.Round(seconds * 60.0); i > 0 && Touching(a, b); i--)
 			{
 				Deliver(a, "OnCollisionStay2D", forA);
 				Deliver(b, "OnCollisionStay2D", forB);
@@ -144,8 +144,20 @@ namespace UnityEngine
 		public static void Touch(string path, string otherPath)
 		{
 			GameObject a = Need(path), b = Need(otherPath);
+			if (!Touching(a, b)) return;
 			Deliver(a, "OnTriggerEnter2D", b.GetComponent<Collider2D>());
 			Deliver(b, "OnTriggerEnter2D", a.GetComponent<Collider2D>());
+		}
+
+		// As in Unity, no contact through an inactive object or a disabled collider.
+		static bool Touching(GameObject a, GameObject b)
+		{
+			foreach (GameObject go in new[] { a, b })
+			{
+				Collider2D c = go.GetComponent<Collider2D>();
+				if (go.destroyed || !go.activeInHierarchy || ((object)c != null && !c.enabled)) return false;
+			}
+			return true;
 		}
 
 		static void Deliver(GameObject go, string message, object value)
