@@ -91,8 +91,9 @@ public class SlotManager : MonoBehaviour {
 		SPIN = MainObject.transform.FindChild("SPIN").gameObject;
 		ShowAd = MainObject.transform.FindChild("ShowAd").gameObject;
 		_adButtonItem = ShowAd.GetComponent<tk2dUIItem>();
-		// Init runs on every open and after each successful ad, so this subscribes ShowAdRetry
-		// again each time.
+		// Init runs on every open and after each successful ad; removing before adding keeps
+		// exactly one ShowAdRetry handler.
+		_adButtonItem.OnClick -= ShowAdRetry;
 		_adButtonItem.OnClick += ShowAdRetry;
 		
 		ShowAd.SetActive(false);
