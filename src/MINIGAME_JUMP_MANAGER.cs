@@ -207,10 +207,11 @@ public class MINIGAME_JUMP_MANAGER : MonoSingleton<MINIGAME_JUMP_MANAGER>
         _venueTemplate[4] = _templates.FindChild("CollectionTower").gameObject;
         _gold5Template = _templates.FindChild("Gold5").gameObject;
 
-        // Owned costumes from the saved clothes, the worn one from MaskNum.
+        // Owned costumes from the saved clothes (the start costume 0 is always owned), the worn
+        // one from MaskNum.
         for (int i = 0; i < CostumeSetting.Length; i++)
         {
-            CostumeSetting[i] = DataManager.SharedInstance.GetCloth(i) ? 1 : 0;
+            CostumeSetting[i] = (i == 0 || DataManager.SharedInstance.GetCloth(i)) ? 1 : 0;
         }
         CostumeSetting[DataManager.SharedInstance.MaskNum] = 2;
 
