@@ -44,6 +44,9 @@ static class Program
 				if (Args(w, 2) && Found(w[1]) && Found(w[2]))
 					Host.Drag(w[1], w[2], w.Length > 3 ? float.Parse(w[3], Inv) : 0.5f);
 				break;
+			case "down": if (Args(w, 1) && Found(w[1])) Host.PointerDown(w[1]); break;
+			case "move": if (Args(w, 1) && Found(w[1])) Host.PointerMove(w[1], w.Length > 2 ? float.Parse(w[2], Inv) : 0.5f); break;
+			case "up": Host.PointerUp(); break;
 			case "key":
 				KeyCode key;
 				if (!Args(w, 1)) break;
@@ -52,7 +55,7 @@ static class Program
 				break;
 			case "pause": Host.Pause(); break;
 			case "resume": Host.Resume(); break;
-			case "land": if (Args(w, 2) && Found(w[1]) && Found(w[2])) Host.Land(w[1], w[2]); break;
+			case "land": if (Args(w, 2) && Found(w[1]) && Found(w[2])) Host.Land(w[1], w[2], w.Length > 3 ? float.Parse(w[3], Inv) : 0f); break;
 			case "touch": if (Args(w, 2) && Found(w[1]) && Found(w[2])) Host.Touch(w[1], w[2]); break;
 			case "show":
 				string screen = Host.Show() ?? "";

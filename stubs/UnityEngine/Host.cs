@@ -77,13 +77,22 @@ namespace UnityEngine
 		// Mouse button 0 down at the screen point of `from`, moved to `to` over the time, then up.
 		public static void Drag(string fromPath, string toPath, float seconds)
 		{
-			Camera cam = Camera.main;
-			if ((object)cam == null) throw new InvalidOperationException("Host.Drag: no main camera");
-			Vector3 a = cam.WorldToScreenPoint(Need(fromPath).transform.position);
-			Vector3 b = cam.WorldToScreenPoint(Need(toPath).transform.position);
-			a.z = 0f; b.z = 0f;
-			Input.SetMouse(true, a);
+			PointerDown(fromPath);
+			PointerMove(toPath, seconds);
+			PointerUp();
+		}
+
+		// Mouse button 0 down at the screen point of the object at path, for one frame; it stays down.
+		public static void PointerDown(string path)
+		{
+			Input.SetMouse(true, ScreenPoint(path));
 			Runtime.Frame();
+		}
+
+		// The held pointer moved to the screen point of the object at path over the time.
+		public static void PointerMove(string path, float seconds)
+		{
+			Vector3 a = Input.mousePosition, b = ScreenPoint(path);
 			int frames = Math.Max(1, (int)Math.Round(seconds * 60.0));
 			for (int i = 1; i <= frames; i++)
 			{
@@ -91,8 +100,22 @@ namespace UnityEngine
 				Input.SetMousePosition(new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, 0f));
 				Runtime.Frame();
 			}
-			Input.SetMouse(false, b);
+		}
+
+		// Mouse button 0 up where the pointer is, and a frame.
+		public static void PointerUp()
+		{
+			Input.SetMouse(false, Input.mousePosition);
 			Runtime.Frame();
+		}
+
+		static Vector3 ScreenPoint(string path)
+		{
+			Camera cam = Camera.main;
+			if ((object)cam == null) throw new InvalidOperationException("Host: no main camera");
+			Vector3 p = cam.WorldToScreenPoint(Need(path).transform.position);
+			p.z = 0f;
+			return p;
 		}
 
 		// Down for one frame (released afterwards; the release shows in the next frame).
