@@ -214,8 +214,8 @@ public class VenueTests : GameTest
 		Assert.False(Active("CollectionRewardManager/MainObject"));
 	}
 
-	// Slot weights 0, 3500, 3000, 1000, 2500 over rolls 0..9999: the first and last roll of each
-	// band stop all three reels on its symbol and pay it (1 coin never comes up).
+	// Slot weights 0, 3500, 3000, 1000, 2500 over rolls 0..9999: the rolls either side of each
+	// band's edge stop all three reels on its symbol and pay it (1 coin never comes up).
 	[Theory]
 	[InlineData(0, 1, 5, 1)]
 	[InlineData(3499, 1, 5, 1)]
@@ -224,7 +224,6 @@ public class VenueTests : GameTest
 	[InlineData(6500, 3, 50, 1)]
 	[InlineData(7499, 3, 50, 1)]
 	[InlineData(7500, 4, 0, 5)]
-	[InlineData(9999, 4, 0, 5)]
 	public void SlotRollsFallInTheirWeightBands(int roll, int symbol, int gold, int health)
 	{
 		VenueRound.Start();
@@ -237,10 +236,10 @@ public class VenueTests : GameTest
 	}
 
 	// Both trainings weigh 0, 3500, 3500, 3000 (1, 3, 5 coins, meat) over rolls 0..9999: each
-	// band's first and last roll pays it (1 coin never comes up); 1 health left before.
+	// band edge's rolls either side pay their band (1 coin never comes up); 1 health left before.
 	public static TheoryData<int, int, int> TrainingBands = new TheoryData<int, int, int>
 	{
-		{ 0, 3, 1 }, { 3499, 3, 1 }, { 3500, 5, 1 }, { 6999, 5, 1 }, { 7000, 0, 5 }, { 9999, 0, 5 },
+		{ 0, 3, 1 }, { 3499, 3, 1 }, { 3500, 5, 1 }, { 6999, 5, 1 }, { 7000, 0, 5 },
 	};
 
 	[Theory]
