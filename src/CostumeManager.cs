@@ -63,7 +63,6 @@ public class CostumeManager : MonoBehaviour
         StaminaText.text = string.Format("{0}", 5 + _iMask);
         CoinText.text = string.Format("{0}", 100 + _iMask * 200);
         MINIGAME_JUMP_MANAGER.inst.HealthCount = MINIGAME_JUMP_MANAGER.inst.MaxHealth; // 스테미너
-        MINIGAME_JUMP_MANAGER.inst.HealthChange();
 
     }
 
@@ -135,6 +134,7 @@ public class CostumeManager : MonoBehaviour
         MINIGAME_JUMP_MANAGER.inst.PlayerMaskSetting();
         AudioManager.inst.AudioPlay(AudioManager.SoundEff._ClickClip);
         MaskChange();
+        MINIGAME_JUMP_MANAGER.inst.HealthChange();
     }
 
     void MaskChange() // 선택  
