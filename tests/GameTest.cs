@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -13,18 +14,23 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string DataFolder;
 	readonly TextWriter console = Console.Out;
+	readonly List<StringWriter> logs = new List<StringWriter>();
 
 	protected GameTest()
 	{
 		DataFolder = Path.Combine(Path.GetTempPath(), "jumptest-" + Guid.NewGuid().ToString("N"));
 		Host.Boot(DataFolder, 1);
+		CaptureLog();
 	}
 
+	// No script may have thrown while the test ran (the engine logs it and goes on, as Unity does).
 	public void Dispose()
 	{
 		Console.SetOut(console);
 		Host.Boot();
 		try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+		foreach (StringWriter log in logs)
+			Assert.DoesNotContain("Exception:", log.ToString());
 	}
 
 	/// <summary>
@@ -48,6 +54,7 @@ public abstract class GameTest : IDisposable
 	protected StringWriter CaptureLog()
 	{
 		StringWriter log = new StringWriter();
+		logs.Add(log);
 		Console.SetOut(log);
 		return log;
 	}
