@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class AdmobManager : MonoSingleton<AdmobManager>
 {
-	bool loaded, shown;
+	bool loaded;
 
 	void Start()
 	{
@@ -26,13 +26,11 @@ public class AdmobManager : MonoSingleton<AdmobManager>
 
 	public void BannerOn()
 	{
-		shown = true;
 		Debug.Log("Admob: banner on");
 	}
 
 	public void BannerClose()
 	{
-		shown = false;
 		Debug.Log("Admob: banner closed");
 	}
 }

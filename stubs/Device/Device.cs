@@ -1,7 +1,7 @@
 // Stand-in for the device plugins: AppJumpManager (which apps are installed, and opening the store
 // page of one) and DirectTapPluginAndroid.Starter (an icon-ad SDK, which only logs its calls).
 // No other app is installed unless a test installs one:
-// Test hooks: AppJumpManager.InstallApplication(package) / UninstallApplication(package). The
+// Test hook: AppJumpManager.InstallApplication(package). The
 // installed apps belong to the world: the host's Boot uninstalls them (install after Boot).
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,9 +27,6 @@ public static class AppJumpManager
 
 	// Test hook: the app of this package is now installed.
 	public static void InstallApplication(string packageName) { Installed.Add(packageName); }
-
-	// Test hook.
-	public static void UninstallApplication(string packageName) { Installed.Remove(packageName); }
 
 	public static bool isInstalledApplication(string packageName)
 	{

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity: FB, AccessToken, HttpMethod, IResult,
-// ILoginResult, IGraphResult, IShareResult), as a local sign-in service: a login grants the
+// ILoginResult, IGraphResult), as a local sign-in service: a login grants the
 // permissions asked; FB.API POST "me/photos" stores the posted photo under
 // <Settings.DataFolder>/facebook/photos/<id>.png (and the form's text fields in <id>.txt) and answers
 // {"id":"<id>"}; GET "<id>?fields=source" answers {"id":"<id>","source":"<path of that file>"};
@@ -13,10 +13,9 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-	public delegate void InitDelegate();
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 
 	public interface IResult
 	{
@@ -27,29 +26,19 @@ namespace Facebook.Unity
 
 	public interface ILoginResult : IResult
 	{
-		AccessToken AccessToken { get; }
 	}
 
 	public interface IGraphResult : IResult
 	{
 	}
 
-	public interface IShareResult : IResult
-	{
-		string PostId { get; }
-	}
-
 	public class AccessToken
 	{
-		internal AccessToken(string tokenString, string userId, List<string> permissions)
+		internal AccessToken(List<string> permissions)
 		{
-			TokenString = tokenString;
-			UserId = userId;
 			Permissions = permissions;
 		}
 
-		public string TokenString { get; private set; }
-		public string UserId { get; private set; }
 		public IEnumerable<string> Permissions { get; private set; }
 
 		public static AccessToken CurrentAccessToken { get { return FB.Token; } }
@@ -79,26 +68,25 @@ namespace Facebook.Unity
 
 		public static bool IsLoggedIn { get { return Token != null; } }
 
-		public static void Init(InitDelegate onInitComplete = null)
+		public static void Init()
 		{
 			Debug.Log("FB.Init");
-			if (onInitComplete != null) onInitComplete();
 		}
 
 		// Grants what is asked, on top of what the player already granted.
-		public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			List<string> granted = Token != null ? new List<string>(Token.Permissions) : new List<string> { "public_profile" };
 			if (permissions != null)
 				foreach (string p in permissions) if (!granted.Contains(p)) granted.Add(p);
-			token = new AccessToken("local-token-" + (++logins), UserId, granted);
+			token = new AccessToken(granted);
 			Debug.Log("FB login: " + string.Join(",", granted));
-			string raw = "{\"access_token\":" + Quote(token.TokenString) + ",\"user_id\":" + Quote(UserId)
+			string raw = "{\"access_token\":" + Quote("local-token-" + (++logins)) + ",\"user_id\":" + Quote(UserId)
 				+ ",\"granted_permissions\":" + Quote(string.Join(",", granted)) + "}";
-			if (callback != null) callback(new Result(raw, null, token, null));
+			if (callback != null) callback(new Result(raw, null));
 		}
 
-		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, WWWForm formData = null)
+		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData = null)
 		{
 			Result r = Graph(query ?? "", method, formData);
 			if (r.Error != null) Debug.Log("FB.API " + method + " " + query + ": " + r.Error);
@@ -133,7 +121,7 @@ namespace Facebook.Unity
 				foreach (KeyValuePair<string, string> f in form.fields) text.Append(f.Key).Append('=').Append(f.Value).Append('\n');
 				File.WriteAllText(Path.Combine(photos, id + ".txt"), text.ToString());
 				Debug.Log("FB photo posted: " + id);
-				return new Result("{\"id\":" + Quote(id.ToString()) + "}", null, null, null);
+				return new Result("{\"id\":" + Quote(id.ToString()) + "}", null);
 			}
 
 			if (method == HttpMethod.GET && path.Length > 0 && path.IndexOf('/') < 0)
@@ -144,13 +132,13 @@ namespace Facebook.Unity
 				StringBuilder raw = new StringBuilder("{\"id\":" + Quote(path));
 				foreach (string f in fields.Split(','))
 					if (f == "source") raw.Append(",\"source\":").Append(Quote(Path.GetFullPath(file)));
-				return new Result(raw.Append('}').ToString(), null, null, null);
+				return new Result(raw.Append('}').ToString(), null);
 			}
 
 			return Failure("Unknown path components: /" + path);
 		}
 
-		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
+		public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IResult> callback)
 		{
 			string folder = Path.Combine(Settings.DataFolder, "facebook");
 			Directory.CreateDirectory(folder);
@@ -159,12 +147,12 @@ namespace Facebook.Unity
 			string postId = UserId + "_" + (2000000000L + n);
 			File.AppendAllText(file, postId + "\t" + contentURL + "\t" + contentTitle + "\t" + contentDescription + "\t" + photoURL + "\n");
 			Debug.Log("FB share: " + postId + " " + contentURL);
-			if (callback != null) callback(new Result("{\"postId\":" + Quote(postId) + "}", null, null, postId));
+			if (callback != null) callback(new Result("{\"postId\":" + Quote(postId) + "}", null));
 		}
 
 		static Result Failure(string error)
 		{
-			return new Result("{\"error\":{\"message\":" + Quote(error) + "}}", error, null, null);
+			return new Result("{\"error\":{\"message\":" + Quote(error) + "}}", error);
 		}
 
 		static string Quote(string s)
@@ -180,21 +168,17 @@ namespace Facebook.Unity
 		}
 	}
 
-	class Result : ILoginResult, IGraphResult, IShareResult
+	class Result : ILoginResult, IGraphResult
 	{
-		internal Result(string raw, string error, AccessToken token, string postId)
+		internal Result(string raw, string error)
 		{
 			RawResult = raw;
 			Error = error;
-			AccessToken = token;
-			PostId = postId;
 		}
 
 		public string Error { get; private set; }
 		public string RawResult { get; private set; }
 		public bool Cancelled { get { return false; } }
-		public AccessToken AccessToken { get; private set; }
-		public string PostId { get; private set; }
 
 		public override string ToString() { return RawResult; }
 	}

@@ -46,7 +46,7 @@ namespace GooglePlayGames
 
 		public ILocalUser localUser { get { return user; } }
 
-		public ISavedGameClient SavedGame { get { return savedGames; } }
+		public SavedGameClient SavedGame { get { return savedGames; } }
 
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
@@ -77,9 +77,6 @@ namespace GooglePlayGames
 			bool signedIn;
 			GameObject world;   // destroyed by the host's Boot: a fresh world is signed out
 
-			public string userName { get { return authenticated ? "Local Player" : ""; } }
-			public string id { get { return authenticated ? "g01000000000000000001" : ""; } }
-
 			public bool authenticated { get { return signedIn && world != null; } }
 
 			public void Authenticate(Action<bool> callback)
@@ -97,7 +94,7 @@ namespace GooglePlayGames
 						UnityEngine.Object.DontDestroyOnLoad(world);
 					}
 					signedIn = true;
-					if (DebugLogEnabled) Debug.Log("Play Games: signed in as " + userName);
+					if (DebugLogEnabled) Debug.Log("Play Games: signed in as Local Player");
 				}
 				if (callback != null) callback(signedIn);
 			}
@@ -107,7 +104,7 @@ namespace GooglePlayGames
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadCacheOrNetwork }
 
 	public class PlayGamesClientConfiguration
 	{
@@ -127,27 +124,16 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
 
-	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, InternalError = -1, TimeoutError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, AuthenticationError = -3 }
 
 	public interface ISavedGameMetadata
 	{
 		bool IsOpen { get; }
 		string Filename { get; }
-	}
-
-	public interface ISavedGameClient
-	{
-		void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
-			Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
-		void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
-		void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
-			Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
-		void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI,
-			Action<SelectUIStatus, ISavedGameMetadata> callback);
 	}
 
 	public class SavedGameMetadataUpdate
@@ -175,7 +161,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	}
 
 	// One saved game is <name>.bin (its data) and <name>.meta (description, then played milliseconds).
-	class SavedGameClient : ISavedGameClient
+	public class SavedGameClient
 	{
 		static string Folder
 		{

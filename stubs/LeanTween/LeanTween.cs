@@ -9,16 +9,10 @@ using UnityEngine;
 public enum LeanTweenType
 {
 	linear,
-	easeInQuad, easeOutQuad, easeInOutQuad,
-	easeInCubic, easeOutCubic, easeInOutCubic,
-	easeInQuart, easeOutQuart, easeInOutQuart,
-	easeInQuint, easeOutQuint, easeInOutQuint,
 	easeInSine, easeOutSine, easeInOutSine,
-	easeInExpo, easeOutExpo, easeInOutExpo,
-	easeInCirc, easeOutCirc, easeInOutCirc,
-	easeInBounce, easeOutBounce, easeInOutBounce,
-	easeInBack, easeOutBack, easeInOutBack,
-	easeInElastic, easeOutElastic, easeInOutElastic,
+	easeOutCirc,
+	easeOutBounce,
+	easeInBack, easeOutBack,
 	easeShake,
 }
 
@@ -160,69 +154,24 @@ public class LTDescr
 		return dm < dp ? minusWhole : plusWhole;
 	}
 
-	// The eased fraction (0 at the start, 1 at the end; back and elastic overshoot, shake returns to 0).
+	// The eased fraction (0 at the start, 1 at the end; back overshoots, shake returns to 0).
 	internal static float Ease(LeanTweenType e, float t)
 	{
 		const float PI = (float)Math.PI;
 		const float s = 1.70158f;
 		switch (e)
 		{
-			case LeanTweenType.easeInQuad: return t * t;
-			case LeanTweenType.easeOutQuad: return 1f - (1f - t) * (1f - t);
-			case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-			case LeanTweenType.easeInCubic: return t * t * t;
-			case LeanTweenType.easeOutCubic: return 1f - Pow(1f - t, 3);
-			case LeanTweenType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Pow(2f - 2f * t, 3) / 2f;
-			case LeanTweenType.easeInQuart: return Pow(t, 4);
-			case LeanTweenType.easeOutQuart: return 1f - Pow(1f - t, 4);
-			case LeanTweenType.easeInOutQuart: return t < 0.5f ? 8f * Pow(t, 4) : 1f - Pow(2f - 2f * t, 4) / 2f;
-			case LeanTweenType.easeInQuint: return Pow(t, 5);
-			case LeanTweenType.easeOutQuint: return 1f - Pow(1f - t, 5);
-			case LeanTweenType.easeInOutQuint: return t < 0.5f ? 16f * Pow(t, 5) : 1f - Pow(2f - 2f * t, 5) / 2f;
 			case LeanTweenType.easeInSine: return 1f - (float)Math.Cos(t * PI / 2f);
 			case LeanTweenType.easeOutSine: return (float)Math.Sin(t * PI / 2f);
 			case LeanTweenType.easeInOutSine: return (1f - (float)Math.Cos(t * PI)) / 2f;
-			case LeanTweenType.easeInExpo: return t <= 0f ? 0f : (float)Math.Pow(2, 10f * (t - 1f));
-			case LeanTweenType.easeOutExpo: return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10f * t);
-			case LeanTweenType.easeInOutExpo:
-				if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-				return t < 0.5f ? (float)Math.Pow(2, 20f * t - 10f) / 2f : (2f - (float)Math.Pow(2, -20f * t + 10f)) / 2f;
-			case LeanTweenType.easeInCirc: return 1f - (float)Math.Sqrt(Math.Max(0f, 1f - t * t));
 			case LeanTweenType.easeOutCirc: return (float)Math.Sqrt(Math.Max(0f, 1f - (t - 1f) * (t - 1f)));
-			case LeanTweenType.easeInOutCirc:
-				return t < 0.5f ? (1f - (float)Math.Sqrt(Math.Max(0f, 1f - 4f * t * t))) / 2f
-				                : ((float)Math.Sqrt(Math.Max(0f, 1f - Pow(2f - 2f * t, 2))) + 1f) / 2f;
-			case LeanTweenType.easeInBounce: return 1f - BounceOut(1f - t);
 			case LeanTweenType.easeOutBounce: return BounceOut(t);
-			case LeanTweenType.easeInOutBounce: return t < 0.5f ? (1f - BounceOut(1f - 2f * t)) / 2f : (1f + BounceOut(2f * t - 1f)) / 2f;
 			case LeanTweenType.easeInBack: return t * t * ((s + 1f) * t - s);
 			case LeanTweenType.easeOutBack: { float u = t - 1f; return u * u * ((s + 1f) * u + s) + 1f; }
-			case LeanTweenType.easeInOutBack:
-			{
-				const float s2 = s * 1.525f;
-				return t < 0.5f ? (Pow(2f * t, 2) * ((s2 + 1f) * 2f * t - s2)) / 2f
-				                : (Pow(2f * t - 2f, 2) * ((s2 + 1f) * (2f * t - 2f) + s2) + 2f) / 2f;
-			}
-			case LeanTweenType.easeInElastic:
-				if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-				return -(float)(Math.Pow(2, 10f * (t - 1f)) * Math.Sin((t - 1.075f) * 2f * PI / 0.3f));
-			case LeanTweenType.easeOutElastic:
-				if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-				return (float)(Math.Pow(2, -10f * t) * Math.Sin((t - 0.075f) * 2f * PI / 0.3f)) + 1f;
-			case LeanTweenType.easeInOutElastic:
-			{
-				if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-				const float p = 0.45f;   // 0.3 * 1.5
-				float u = 2f * t - 1f;
-				if (u < 0f) return -0.5f * (float)(Math.Pow(2, 10f * u) * Math.Sin((u - p / 4f) * 2f * PI / p));
-				return 0.5f * (float)(Math.Pow(2, -10f * u) * Math.Sin((u - p / 4f) * 2f * PI / p)) + 1f;
-			}
 			case LeanTweenType.easeShake: return (float)Math.Sin(t * 2f * PI);   // out to the end value, back past the start, home
 			default: return t;
 		}
 	}
-
-	static float Pow(float x, int n) { return (float)Math.Pow(x, n); }
 
 	static float BounceOut(float t)
 	{

@@ -31,8 +31,6 @@ namespace UnityEngine
 		}
 
 		// The level is replaced at the end of the current frame, as Unity does.
-		public static void LoadLevel(string name) { LoadLevelAsync(name); }
-
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			AsyncOperation op = new AsyncOperation();

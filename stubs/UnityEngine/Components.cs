@@ -18,16 +18,7 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
 
 		// Unity 4 shortcuts
 		public Rigidbody2D rigidbody2D { get { return owner.rigidbody2D; } }
@@ -129,17 +120,6 @@ namespace UnityEngine
 				if (c.methodName == methodName) c.Stop();
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in routines.ToArray())
-				if (c.routine == routine) c.Stop();
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.Stop();
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in routines.ToArray()) c.Stop();
@@ -148,7 +128,6 @@ namespace UnityEngine
 		// ---- invokes (scaled time) ----
 
 		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
 	}
 

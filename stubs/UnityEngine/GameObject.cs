@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public enum SendMessageOptions { RequireReceiver = 0 }
 
 	public sealed class GameObject : Object
 	{
@@ -28,7 +28,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return trans; } }
-		public GameObject gameObject { get { return this; } }
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
@@ -102,19 +101,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components)
-				if (!c.destroyed && c is T) list.Add((T)(object)c);
-			return list.ToArray();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return trans.GetComponentInChildren<T>();
-		}
-
 		public T[] GetComponentsInChildren<T>() { return trans.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return trans.GetComponentsInChildren<T>(includeInactive); }
 
@@ -144,12 +130,7 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName) { Send(methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { Send(methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, null, false, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, value, true, options); }
-
-		void Send(string methodName, object value, bool hasValue, SendMessageOptions options)
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool found = false;
 			if (activeInHierarchy)
@@ -158,10 +139,10 @@ namespace UnityEngine
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if ((object)mb == null || mb.destroyed) continue;
-					if (Runtime.Message(mb, methodName, value, hasValue)) found = true;
+					if (Runtime.Message(mb, methodName, value, true)) found = true;
 				}
 			}
-			if (!found && options == SendMessageOptions.RequireReceiver)
+			if (!found)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 

@@ -17,12 +17,7 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(message); }
-		public static void Log(object message, Object context) { Write(message); }
-		public static void LogWarning(object message) { Write(message); }
-		public static void LogWarning(object message, Object context) { Write(message); }
 		public static void LogError(object message) { Write(message); }
-		public static void LogError(object message, Object context) { Write(message); }
-		public static void LogException(Exception exception) { Write(exception); }
 	}
 
 	// Where the stand-ins keep their files, and the device language.
@@ -164,8 +159,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
 		// A key stored with another type gives the default, as in Unity.
@@ -174,35 +167,17 @@ namespace UnityEngine
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static string GetString(string key, string defaultValue)
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
 		}
-		public static string GetString(string key) { return GetString(key, string.Empty); }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 	}
 
 	// What the host set for the current frame. Host side (internal):
-	//   SetKey(KeyCode key, bool down)  key pressed/released: GetKey follows; a change also sets
-	//                                   GetKeyDown/GetKeyUp until EndFrame.
+	//   SetKey(KeyCode key, bool down)  key pressed/released: a press sets GetKeyDown until EndFrame.
 	//   SetMouse(bool down, Vector3 position, int button = 0)
 	//                                   moves the pointer; button pressed/released likewise
 	//                                   (GetMouseButton/Down/Up).
@@ -214,7 +189,6 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
 		static readonly bool[] _mouseHeld = new bool[3];
 		static readonly bool[] _mouseDown = new bool[3];
 		static readonly bool[] _mouseUp = new bool[3];
@@ -222,9 +196,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return _mousePosition; } }
 
-		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
 
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && _mouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && _mouseDown[button]; }
@@ -236,7 +208,7 @@ namespace UnityEngine
 			{
 				if (_held.Add(key)) _down.Add(key);
 			}
-			else if (_held.Remove(key)) _up.Add(key);
+			else _held.Remove(key);
 		}
 
 		internal static void SetMouse(bool down, Vector3 position, int button = 0)
@@ -253,7 +225,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			_down.Clear();
-			_up.Clear();
 			for (int i = 0; i < 3; i++) { _mouseDown[i] = false; _mouseUp[i] = false; }
 		}
 
@@ -269,20 +240,7 @@ namespace UnityEngine
 	// Unity's numbers for the keys named here.
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Menu = 319,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325,
 	}
 
 	// A 720x1280 portrait phone.
@@ -305,32 +263,19 @@ namespace UnityEngine
 	// Unity's values.
 	public enum SystemLanguage
 	{
-		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6,
-		Czech = 7, Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13,
-		French = 14, German = 15, Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19,
-		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25,
-		Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31,
-		Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37,
-		Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42,
+		Chinese = 6, English = 10, French = 14, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23,
+		Russian = 30, Spanish = 34, Thai = 36, Vietnamese = 39,
 	}
 
 	// Unity's values.
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
 	}
 
 	public enum TextureFormat
 	{
 		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5,
 	}
 
 	public enum ForceMode2D
@@ -343,15 +288,6 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126,
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -368,27 +304,18 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		readonly TextureFormat _format;
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width;
 			this.height = height;
-			_format = format;
 		}
-
-		public TextureFormat format { get { return _format; } }
 
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 
-		// A valid PNG of the texture's size, all pixels black (RGB24: opaque; others: RGBA, transparent).
+		// A valid PNG of the texture's size, all pixels black (RGB24, opaque).
 		public byte[] EncodeToPNG()
 		{
-			bool rgb = _format == TextureFormat.RGB24;
-			int channels = rgb ? 3 : 4;
 			MemoryStream png = new MemoryStream();
 			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
 
@@ -396,13 +323,13 @@ namespace UnityEngine
 			PutInt(ihdr, 0, width);
 			PutInt(ihdr, 4, height);
 			ihdr[8] = 8;                   // bit depth
-			ihdr[9] = (byte)(rgb ? 2 : 6); // colour type: RGB / RGBA
+			ihdr[9] = 2;                   // colour type: RGB
 			WriteChunk(png, "IHDR", ihdr);
 
 			MemoryStream data = new MemoryStream();
 			using (ZLibStream z = new ZLibStream(data, CompressionLevel.Fastest, true))
 			{
-				byte[] row = new byte[1 + width * channels]; // filter byte 0, then pixels
+				byte[] row = new byte[1 + width * 3]; // filter byte 0, then pixels
 				for (int yy = 0; yy < height; yy++) z.Write(row, 0, row.Length);
 			}
 			WriteChunk(png, "IDAT", data.ToArray());
@@ -483,7 +410,6 @@ namespace UnityEngine
 		internal readonly Dictionary<string, byte[]> binaryData = new Dictionary<string, byte[]>();
 
 		public void AddField(string fieldName, string value) { fields[fieldName] = value; }
-		public void AddField(string fieldName, int i) { fields[fieldName] = i.ToString(CultureInfo.InvariantCulture); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
 		{
 			binaryData[fieldName] = contents;
@@ -522,8 +448,6 @@ namespace UnityEngine
 		public Vector3 origin { get { return _origin; } set { _origin = value; } }
 		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
 
-		public Vector3 GetPoint(float distance) { return _origin + _direction * distance; }
-
 		public override string ToString()
 		{
 			return string.Format("Origin: {0}, Dir: {1}", _origin, _direction);
@@ -537,6 +461,5 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 }

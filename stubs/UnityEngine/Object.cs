@@ -30,7 +30,6 @@ namespace UnityEngine
 
 		public static bool operator ==(Object a, Object b) { return Same(a, b); }
 		public static bool operator !=(Object a, Object b) { return !Same(a, b); }
-		public static implicit operator bool(Object exists) { return !Same(exists, null); }
 
 		public override bool Equals(object other)
 		{

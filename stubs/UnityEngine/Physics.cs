@@ -8,7 +8,6 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public float mass = 1f;
-		public float gravityScale = 1f;
 		public bool isKinematic;
 
 		// Impulse: velocity += force / mass; Force: as if pushed for one physics step.
@@ -53,13 +52,10 @@ namespace UnityEngine
 	{
 		public Vector2 size = new Vector2(1f, 1f);
 		public Vector2 center;
-		public Vector2 offset { get { return center; } set { center = value; } }
 	}
 
 	public class CircleCollider2D : Collider2D
 	{
-		public float radius = 0.5f;
-		public Vector2 center;
 	}
 
 	public class Collider : Component

@@ -481,7 +481,7 @@ namespace UnityEngine
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
-			invokes.RemoveAll(inv => (object)inv.owner == (object)owner && (method == null || inv.method == method));
+			invokes.RemoveAll(inv => (object)inv.owner == (object)owner && inv.method == method);
 		}
 
 		// ---- pause ----

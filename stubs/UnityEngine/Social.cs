@@ -5,13 +5,7 @@ using System;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
@@ -29,8 +23,6 @@ namespace UnityEngine.SocialPlatforms
 	class Local : ISocialPlatform, ILocalUser
 	{
 		public ILocalUser localUser { get { return this; } }
-		public string userName { get { return ""; } }
-		public string id { get { return ""; } }
 		public bool authenticated { get { return false; } }
 
 		public void Authenticate(Action<bool> callback)

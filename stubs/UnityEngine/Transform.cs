@@ -81,11 +81,11 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentT; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
 		// Keeps the world position, rotation and scale.
-		void SetParent(Transform newParent, bool worldPositionStays)
+		void SetParent(Transform newParent)
 		{
 			if ((object)newParent == (object)parentT) return;
 			for (Transform t = newParent; (object)t != null; t = t.parentT)
@@ -93,16 +93,13 @@ namespace UnityEngine
 			Vector3 pos = position, scl = lossyScale;
 			Quaternion rot = rotation;
 			AttachTo(newParent);
-			if (worldPositionStays)
+			position = pos;
+			rotation = rot;
+			if ((object)newParent == null) localScale = scl;
+			else
 			{
-				position = pos;
-				rotation = rot;
-				if ((object)newParent == null) localScale = scl;
-				else
-				{
-					Vector3 ps = newParent.lossyScale;
-					localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
-				}
+				Vector3 ps = newParent.lossyScale;
+				localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
 			}
 			gameObject.RefreshActive();
 		}
@@ -162,13 +159,6 @@ namespace UnityEngine
 				if (!c.destroyed && type.IsInstanceOfType(c)) into.Add(c);
 			foreach (Transform child in children)
 				if (!child.destroyed) child.Walk(into, type, includeInactive);
-		}
-
-		internal T GetComponentInChildren<T>()
-		{
-			List<Component> list = new List<Component>();
-			Walk(list, typeof(T), false);
-			return list.Count > 0 ? (T)(object)list[0] : default(T);
 		}
 
 		internal T[] GetComponentsInChildren<T>(bool includeInactive)

@@ -67,16 +67,10 @@ public class tk2dClippedSprite : tk2dBaseSprite
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public string clip;                   // the default clip (layouts: `clip=NAME`)
-	public bool playAutomatically;        // play the default clip on Start
 
 	string current;
 	bool playing;
 	int frame;
-
-	void Start()
-	{
-		if (playAutomatically) Play(clip);
-	}
 
 	// The current (last played) clip again from its start, else the default clip.
 	public void Play()

@@ -64,18 +64,15 @@ public class tk2dUIScrollbar : MonoBehaviour
 	public GameObject sendMessageTarget;
 	public string SendMessageOnScrollMethodName = "";
 
-	public event Action<tk2dUIScrollbar> OnScroll;
-
 	float percent;
 
-	// 0..1; every set fires OnScroll and the scroll message.
+	// 0..1; every set sends the scroll message.
 	public float Value
 	{
 		get { return percent; }
 		set
 		{
 			percent = Math.Max(0f, Math.Min(1f, value));
-			if (OnScroll != null) OnScroll(this);
 			if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnScrollMethodName))
 				sendMessageTarget.SendMessage(SendMessageOnScrollMethodName, this, SendMessageOptions.RequireReceiver);
 		}
