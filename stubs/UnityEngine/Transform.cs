@@ -22,7 +22,7 @@ namespace UnityEngine
 		public Vector3 localEulerAngles
 		{
 			get { return ToEuler(localRot); }
-			set { localRot = FromEuler(value); }
+			set { localRot = Quaternion.Euler(value); }
 		}
 
 		// ---- world values ----
@@ -35,14 +35,14 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get { return (object)parentT == null ? localRot : Mul(parentT.rotation, localRot); }
-			set { localRot = (object)parentT == null ? value : Mul(Inverse(parentT.rotation), value); }
+			get { return (object)parentT == null ? localRot : parentT.rotation * localRot; }
+			set { localRot = (object)parentT == null ? value : Inverse(parentT.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles
 		{
 			get { return ToEuler(rotation); }
-			set { rotation = FromEuler(value); }
+			set { rotation = Quaternion.Euler(value); }
 		}
 
 		internal Vector3 lossyScale
@@ -73,7 +73,7 @@ namespace UnityEngine
 		// Rotates by euler angles in local space, as Unity's Rotate(eulers).
 		public void Rotate(Vector3 eulerAngles)
 		{
-			localRot = Mul(localRot, FromEuler(eulerAngles));
+			localRot = localRot * Quaternion.Euler(eulerAngles);
 		}
 
 		// ---- hierarchy ----
@@ -170,18 +170,9 @@ namespace UnityEngine
 			return result;
 		}
 
-		// ---- quaternion math (kept here so the transform needs only the value types' fields) ----
+		// ---- quaternion math ----
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-		internal static Quaternion Mul(Quaternion a, Quaternion b)
-		{
-			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
 
 		internal static Quaternion Inverse(Quaternion q)
 		{
@@ -200,19 +191,6 @@ namespace UnityEngine
 				(1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
 				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
-		}
-
-		// Unity's order: z, then x, then y (degrees).
-		internal static Quaternion FromEuler(Vector3 e)
-		{
-			double d = Math.PI / 360.0;
-			double cx = Math.Cos(e.x * d), sx = Math.Sin(e.x * d);
-			double cy = Math.Cos(e.y * d), sy = Math.Sin(e.y * d);
-			double cz = Math.Cos(e.z * d), sz = Math.Sin(e.z * d);
-			Quaternion qx = new Quaternion((float)sx, 0f, 0f, (float)cx);
-			Quaternion qy = new Quaternion(0f, (float)sy, 0f, (float)cy);
-			Quaternion qz = new Quaternion(0f, 0f, (float)sz, (float)cz);
-			return Mul(Mul(qy, qx), qz);
 		}
 
 		// Euler angles in 0..360, as Unity reports them.
