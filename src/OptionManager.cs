@@ -441,9 +441,9 @@ public class OptionManager : MonoSingleton<OptionManager>
 			WhiteObject.SetActive(false);
 			HowtoplayObject.SetActive(false);
 
-			// On the first close only, the tutorial is marked as seen, saved, and started through
-			// the jump manager.
-			if (DataManager.SharedInstance.HowToPlay == 0)
+			// On the first close in JUMP only, the tutorial is marked as seen, saved, and started
+			// through the jump manager (elsewhere there is none to start it).
+			if (DataManager.SharedInstance.HowToPlay == 0 && Application.loadedLevelName == "JUMP")
 			{
 				DataManager.SharedInstance.HowToPlay = 1;
 				DataManager.SharedInstance.SaveData();

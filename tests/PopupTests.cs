@@ -114,6 +114,22 @@ public class PopupTests : GameTest
 	}
 
 	[Fact]
+	public void HowToPlayClosedOnTheTitleLeavesTheTutorialToTheFirstRound()
+	{
+		Host.Load("Splash");
+		Host.Wait(8);
+		Host.Tap("SplashManager/HowToPlay");
+		Host.Wait(1);
+		Host.Tap("OptionManager/Howtoplay/EXIT");
+		Host.Wait(1);
+		Assert.Equal(0, DataManager.SharedInstance.HowToPlay);
+		DataManager.SharedInstance.Intro = 1;
+		Host.Load("JUMP");
+		Host.Wait(1);
+		Assert.True(Active("OptionManager/Howtoplay"));
+	}
+
+	[Fact]
 	public void SeasonalEventBoardStaysShutOutsideItsDates()
 	{
 		Round();
