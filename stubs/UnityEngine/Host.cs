@@ -199,15 +199,7 @@ namespace UnityEngine
 		public static GameObject Find(string path)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
-			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-			foreach (GameObject go in Runtime.gameObjects)
-			{
-				if (go.destroyed || !go.inScene || (object)go.transform.parent != null || go.name != parts[0]) continue;
-				if (parts.Length == 1) return go;
-				Transform t = go.transform.Find(parts[1]);
-				if ((object)t != null) return t.gameObject;
-			}
-			return null;
+			return Layout.FromRoots(Runtime.gameObjects.FindAll(go => go.inScene && (object)go.transform.parent == null), path);
 		}
 
 		static GameObject Need(string path)

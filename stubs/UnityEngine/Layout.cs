@@ -161,9 +161,10 @@ namespace UnityEngine
 			return cur;
 		}
 
-		static GameObject Resolve(List<GameObject> roots, string path)
+		// By path whose first segment names one of the roots; inactive objects too; null if none.
+		internal static GameObject FromRoots(IEnumerable<GameObject> roots, string path)
 		{
-			string[] parts = path.Split(new[] { '/' }, 2);
+			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
 			foreach (GameObject r in roots)
 			{
 				if (r.destroyed || r.name != parts[0]) continue;
@@ -171,6 +172,13 @@ namespace UnityEngine
 				Transform t = r.transform.Find(parts[1]);
 				if ((object)t != null) return t.gameObject;
 			}
+			return null;
+		}
+
+		static GameObject Resolve(List<GameObject> roots, string path)
+		{
+			GameObject found = FromRoots(roots, path);
+			if ((object)found != null) return found;
 			if (roots.Count > 0 && !roots[0].inScene)
 			{
 				// a prefab reference given from below the root
