@@ -55,8 +55,13 @@ static class Program
 				break;
 			case "pause": Host.Pause(); break;
 			case "resume": Host.Resume(); break;
-			case "land": if (Args(w, 2) && Found(w[1]) && Found(w[2])) Host.Land(w[1], w[2], w.Length > 3 ? float.Parse(w[3], Inv) : 0f); break;
-			case "touch": if (Args(w, 2) && Found(w[1]) && Found(w[2])) Host.Touch(w[1], w[2]); break;
+			case "land":
+				if (Args(w, 2) && Found(w[1]) && Found(w[2]) && !Host.Land(w[1], w[2], w.Length > 3 ? float.Parse(w[3], Inv) : 0f))
+					Console.WriteLine("no contact: " + w[1] + " " + w[2]);
+				break;
+			case "touch": if (Args(w, 2) && Found(w[1]) && Found(w[2]) && !Host.Touch(w[1], w[2])) Console.WriteLine("no contact: " + w[1] + " " + w[2]); break;
+			case "place": if (Args(w, 3) && Found(w[1])) Host.Place(w[1], float.Parse(w[2], Inv), float.Parse(w[3], Inv)); break;
+			case "install": if (Args(w, 1)) AppJumpManager.InstallApplication(w[1]); break;
 			case "show":
 				string screen = Host.Show() ?? "";
 				Console.Write(screen.EndsWith("\n") ? screen : screen + "\n");

@@ -598,13 +598,15 @@ public class MINIGAME_JUMP_MANAGER : MonoSingleton<MINIGAME_JUMP_MANAGER>
     }
 
     /// <summary>
-    /// Adds to the saved gold (a negative amount spends) and refreshes the coin display. The save
-    /// itself comes with the purchase or the game over.
+    /// Adds to the saved gold (a negative amount spends) and refreshes the coin display, which
+    /// only JUMP has (the title's install rewards come here too). The save itself comes with the
+    /// purchase or the game over.
     /// </summary>
     public void CoinChange(int _coin)
     {
         DataManager.SharedInstance.Gold += _coin;
-        _coinText.text = DataManager.SharedInstance.Gold.ToString();
+        if (_coinText != null)
+            _coinText.text = DataManager.SharedInstance.Gold.ToString();
     }
 
     /// <summary>
@@ -892,14 +894,18 @@ public class MINIGAME_JUMP_MANAGER : MonoSingleton<MINIGAME_JUMP_MANAGER>
     }
 
     /// <summary>
-    /// An inactive one from the pool, or a new clone of the template.
+    /// An inactive one from the pool, ready as a new one (the player's hit switched its collider
+    /// off), or a new clone of the template.
     /// </summary>
     GameObject PoolGet(List<GameObject> _pool, GameObject _template)
     {
         foreach (GameObject _item in _pool)
         {
             if (_item != null && !_item.activeSelf)
+            {
+                _item.GetComponent<Collider2D>().enabled = true;
                 return _item;
+            }
         }
         GameObject _new = Instantiate(_template) as GameObject;
         _pool.Add(_new);

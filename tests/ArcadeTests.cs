@@ -65,6 +65,7 @@ public class ArcadeTests : GameTest
 	[Fact]
 	public void JailBreakerFreesThePrisonerAfter48TapsForTenCoinsElseTheTimerEndsIt()
 	{
+		Host.Boot(DataFolder, 2);       // a course whose arcade venue draws the jail breaker
 		VenueRound.Start();
 		VenueRound.ToVenue("Arcade");
 		Assert.True(Active(Jail));

@@ -5,9 +5,12 @@ public class HouseTests : GameTest
 {
 	const string Floor = "HouseManager/BG/Floor/";
 
+	// As the screen shows it.
 	static bool Black(string path)
 	{
-		return Find(path).GetComponent<tk2dSprite>().color == Color.black;
+		foreach (string line in Host.Show().Split('\n'))
+			if (line.StartsWith(path + ": ")) return line.Contains(" color=0,0,0 ");
+		return false;
 	}
 
 	[Fact]

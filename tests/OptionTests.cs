@@ -93,6 +93,22 @@ public class OptionTests : GameTest
 	}
 
 	[Fact]
+	public void BackFromTheStoreOnTheTitleWithTheAppInstalledPaysOnce()
+	{
+		Title();
+		Host.Tap("SplashManager/Moreapps");
+		Host.Wait(0.5f);
+		Host.Tap("OptionManager/Moreapps/Button");
+		AppJumpManager.InstallApplication("com.zenlalix.ddung");
+		Host.Pause();
+		Host.Resume();
+		Assert.Equal(777, DataManager.SharedInstance.Gold);
+		Assert.Equal(1, DataManager.SharedInstance.MoreappsDDUNG);
+		Host.Tap("OptionManager/Moreapps/Button");
+		Assert.Equal(777, DataManager.SharedInstance.Gold);
+	}
+
+	[Fact]
 	public void MoreAppsOpensTheStoreThenPaysOnceWhenInstalled()
 	{
 		const string duck = "com.zenlalix.jumpyflyingduck";

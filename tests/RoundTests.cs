@@ -65,7 +65,7 @@ public abstract class RoundTest : GameTest
 	protected static void Fall()
 	{
 		Jump();
-		Player.transform.position = new Vector3(Player.transform.position.x, -13f, 0f);
+		Host.Place(PathOf(Player), Player.transform.position.x, -13f);
 		Host.Wait(0.1f);
 	}
 
@@ -162,6 +162,39 @@ public class RoundTests : RoundTest
 		Assert.Equal("2", Text(Hud + "Coin/Text"));
 	}
 
+	[Fact]
+	public void ALandingStandsThePlayerOnThePlatformWhereAPeckingBirdTakesOff()
+	{
+		Round(EGameType.eRecord);
+		GameObject bird = null;
+		for (int i = 0; i < 30 && (bird = Host.Find("BirdEvent(Clone)")) == null; i++) Hop(0);
+		foreach (Transform t in Find("MINIGAME_JUMP_MANAGER/Course").transform)     // a crane's or spinner's root
+			if (t.GetComponent<Collider2D>() == null) Assert.False(Host.Land(PathOf(Player), PathOf(t.gameObject)));
+		Jump();
+		Assert.True(Host.Land(PathOf(Player), Top(2)));
+		Transform top = Find(Top(2)).transform;
+		Assert.Equal(top.position.x, Player.transform.position.x, 3);
+		Assert.Equal(top.position.y + 1f, Player.transform.position.y, 3);
+		Host.Wait(0.5f);
+		Assert.True(bird.GetComponent<tk2dSpriteAnimator>().IsPlaying("Flying"));
+	}
+
+	[Fact]
+	public void AFlyingBirdBroughtBackCanBeTakenAgain()
+	{
+		Round(EGameType.eRecord);
+		GameObject bird = null;
+		for (int i = 0; i < 40 && (bird = Host.Find("FlyingBirdManager(Clone)")) == null; i++) Hop(0);
+		Host.Wait(0.1f);
+		Assert.Contains("FlyingBirdManager(Clone): clip=Flying", Host.Show());
+		Assert.True(Host.Touch(PathOf(Player), "FlyingBirdManager(Clone)"));
+		Host.Wait(9);
+		Assert.False(bird.activeSelf);
+		for (int i = 0; i < 60 && !bird.activeSelf; i++) Hop(0);
+		Assert.True(Host.Touch(PathOf(Player), "FlyingBirdManager(Clone)"));
+		Assert.Equal(2, Data.Gold);
+	}
+
 	// ---- 5 the round's end ----
 
 	[Fact]
@@ -200,10 +233,10 @@ public class RoundTests : RoundTest
 		int n = Reach<PlatformTower>();
 		Jump();
 		Host.Press("TouchArea");        // held from the double jump into a charge on the crane
-		LandOn(Top(n), -1f, 0.5f);
+		LandOn(Top(n), -0.4f, 0.5f);
 		Assert.InRange(Find(Top(n)).transform.eulerAngles.z, 5f, 20f);
 		Assert.False(Manager.bCrainDestroy);
-		LandOn(Top(n), -1f, 1f);
+		LandOn(Top(n), -0.4f, 1f);
 		Assert.True(Manager.bCrainDestroy);
 		Assert.True(Find(Course + n).GetComponent<PlatformTower>().Destroy);
 
@@ -227,6 +260,7 @@ public class RoundTests : RoundTest
 		Host.Wait(1.5f);
 		Assert.Equal(-9f, heli.transform.localPosition.y, 1);
 		Assert.False(Active("HelicopterManager(Clone)/MainObject"));
+		Assert.False(Host.Land(PathOf(Player), "HelicopterManager(Clone)"));
 		Assert.Equal(10, Data.Gold);
 	}
 

@@ -27,6 +27,7 @@ public class TitleTests : GameTest
 		foreach (string button in new[] { "StartButton_Record: sprite=button_record", "StartButton_Arcade: sprite=button_arcade",
 			"Ranking: sprite=button_ranking", "Option: sprite=button_option", "Moreapps: sprite=english_more_apps" })
 			Assert.Contains("SplashManager/" + button + " alpha=1 ", screen);
+		Assert.Contains("CloudManager/0(Clone): sprite=bg0", screen);
 	}
 
 	[Fact]
@@ -46,7 +47,7 @@ public class TitleTests : GameTest
 	public void RefusedSignInLoadsPlayerPrefsAndRecordGoesToThePrologueFirst()
 	{
 		TwoSaves();
-		GooglePlayGames.PlayGamesPlatform.RefuseSignIn = true;
+		System.Environment.SetEnvironmentVariable("GAME_NO_SIGNIN", "1");
 		try
 		{
 			TitleShown();
@@ -57,7 +58,7 @@ public class TitleTests : GameTest
 			Assert.Equal(EGameType.eRecord, DataManager.SharedInstance.GameType);
 			Assert.Equal("Prologue", Application.loadedLevelName);
 		}
-		finally { GooglePlayGames.PlayGamesPlatform.RefuseSignIn = false; }
+		finally { System.Environment.SetEnvironmentVariable("GAME_NO_SIGNIN", null); }
 	}
 
 	[Fact]

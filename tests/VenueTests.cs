@@ -27,7 +27,7 @@ static class VenueRound
 		for (int k = 1; ; k++)
 		{
 			GameObject g = Host.Find(Course + k);
-			if (g.tag == tag) { Host.Land(Player, Course + k); Host.Wait(1); return; }
+			if (g.tag == tag) { Host.Land(Player, Course + k); Host.Wait(2); return; }
 			if (k % 5 != 0 && g.GetComponent<PlatformBuilding>() != null) Host.Land(Player, Course + k);
 		}
 	}

@@ -1,6 +1,6 @@
 // Stand-in for the device plugins: AppJumpManager (which apps are installed, and opening the store
 // page of one) and DirectTapPluginAndroid.Starter (an icon-ad SDK, which only logs its calls).
-// No other app is installed unless a test installs one:
+// No other app is installed unless a test or the host's `install` command installs one:
 // Test hook: AppJumpManager.InstallApplication(package). The
 // installed apps belong to the world: the host's Boot uninstalls them (install after Boot).
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ public static class AppJumpManager
 		}
 	}
 
-	// Test hook: the app of this package is now installed.
+	// Test hook (and the host's `install`): the app of this package is now installed.
 	public static void InstallApplication(string packageName) { Installed.Add(packageName); }
 
 	public static bool isInstalledApplication(string packageName)

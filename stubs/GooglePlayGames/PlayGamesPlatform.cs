@@ -4,7 +4,7 @@
 // logged with Debug.Log. Callbacks come at once. The sign-in belongs to the world: the host's Boot
 // signs out.
 // Test hook: PlayGamesPlatform.RefuseSignIn = true makes every sign-in fail (the callback gets false)
-// until set back to false.
+// until set back to false; so does the setting GAME_NO_SIGNIN (Settings.NoSignIn).
 using System;
 using System.Globalization;
 using System.IO;
@@ -81,7 +81,7 @@ namespace GooglePlayGames
 
 			public void Authenticate(Action<bool> callback)
 			{
-				if (RefuseSignIn)
+				if (RefuseSignIn || Settings.NoSignIn)
 				{
 					signedIn = false;
 					Debug.Log("Play Games: sign-in refused");

@@ -133,14 +133,27 @@ namespace UnityEngine
 
 		// ---- collisions and triggers ----
 
-		// OnCollisionEnter2D to both; the lander's contact normal points up (a top contact). With
-		// seconds, the contact stays that long: OnCollisionStay2D to both before each frame.
-		public static void Land(string path, string onPath, float seconds = 0f)
+		// Where physics would have taken it: the object is put at x, y (its z kept).
+		public static void Place(string path, float x, float y)
+		{
+			Transform t = Need(path).transform;
+			t.position = new Vector3(x, y, t.position.z);
+		}
+
+		// As physics would have: A comes to stand on B's collider top (at A's x where A is over it,
+		// else at B's x), then OnCollisionEnter2D to both; the lander's contact normal points up
+		// (a top contact). With seconds, the contact stays that long: OnCollisionStay2D to both
+		// before each frame. False, and nothing done, when there is no contact.
+		public static bool Land(string path, string onPath, float seconds = 0f)
 		{
 			GameObject a = Need(path), b = Need(onPath);
+			if (!Touching(a, b)) return false;
 			Vector3 pa = a.transform.position;
-			Collision2D forA = Collision(b, new Vector2(pa.x, pa.y), new Vector2(0f, 1f));
-			Collision2D forB = Collision(a, new Vector2(pa.x, pa.y), new Vector2(0f, -1f));
+			Vector2 halfA, halfB, centreA = Extent(a, out halfA), centreB = Extent(b, out halfB);
+			float x = Math.Abs(pa.x - centreB.x) <= halfB.x ? pa.x : centreB.x, top = centreB.y + halfB.y;
+			a.transform.position = new Vector3(x, top + halfA.y + (pa.y - centreA.y), pa.z);
+			Collision2D forA = Collision(b, new Vector2(x, top), new Vector2(0f, 1f));
+			Collision2D forB = Collision(a, new Vector2(x, top), new Vector2(0f, -1f));
 			Deliver(a, "OnCollisionEnter2D", forA);
 			Deliver(b, "OnCollisionEnter2D", forB);
 			for (int i = (int)Math.Round(seconds * 60.0); i > 0 && Touching(a, b); i--)
@@ -149,6 +162,18 @@ namespace UnityEngine
 				Deliver(b, "OnCollisionStay2D", forB);
 				Runtime.Frame();
 			}
+			return true;
+		}
+
+		// The collider's centre in the world and its half size (a circle: Unity's default radius 0.5).
+		static Vector2 Extent(GameObject go, out Vector2 half)
+		{
+			Transform t = go.transform;
+			BoxCollider2D box = go.GetComponent<BoxCollider2D>();
+			Vector2 size = (object)box != null ? box.size : new Vector2(1f, 1f);
+			Vector3 s = t.lossyScale, c = t.TransformPoint((object)box != null ? new Vector3(box.center.x, box.center.y, 0f) : Vector3.zero);
+			half = new Vector2(Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f);
+			return new Vector2(c.x, c.y);
 		}
 
 		static Collision2D Collision(GameObject other, Vector2 point, Vector2 normal)
@@ -163,22 +188,23 @@ namespace UnityEngine
 			};
 		}
 
-		// OnTriggerEnter2D to both, each with the other's Collider2D.
-		public static void Touch(string path, string otherPath)
+		// OnTriggerEnter2D to both, each with the other's Collider2D; false when there is no contact.
+		public static bool Touch(string path, string otherPath)
 		{
 			GameObject a = Need(path), b = Need(otherPath);
-			if (!Touching(a, b)) return;
+			if (!Touching(a, b)) return false;
 			Deliver(a, "OnTriggerEnter2D", b.GetComponent<Collider2D>());
 			Deliver(b, "OnTriggerEnter2D", a.GetComponent<Collider2D>());
+			return true;
 		}
 
-		// As in Unity, no contact through an inactive object or a disabled collider.
+		// As in Unity, no contact without an enabled Collider2D on both, active objects.
 		static bool Touching(GameObject a, GameObject b)
 		{
 			foreach (GameObject go in new[] { a, b })
 			{
 				Collider2D c = go.GetComponent<Collider2D>();
-				if (go.destroyed || !go.activeInHierarchy || ((object)c != null && !c.enabled)) return false;
+				if (go.destroyed || !go.activeInHierarchy || (object)c == null || !c.enabled) return false;
 			}
 			return true;
 		}

@@ -21,7 +21,7 @@ namespace UnityEngine
 	}
 
 	// Where the stand-ins keep their files, and the device language.
-	// A value set here wins; otherwise the environment (GAME_DATA, GAME_LANGUAGE) is read at each use.
+	// A value set here wins; otherwise the environment (GAME_DATA, GAME_LANGUAGE, GAME_NO_SIGNIN) is read at each use.
 	public static class Settings
 	{
 		static string _dataFolder;
@@ -55,6 +55,9 @@ namespace UnityEngine
 			}
 			set { _language = value; }
 		}
+
+		// GAME_NO_SIGNIN set to anything: Play Games refuses sign-in (the game saves locally).
+		public static bool NoSignIn { get { return !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_NO_SIGNIN")); } }
 	}
 
 	// Kept in <Settings.DataFolder>/playerprefs.txt: loaded on first use (and again when the data

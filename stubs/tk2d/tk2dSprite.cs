@@ -1,7 +1,8 @@
 // Stand-in for 2D Toolkit's sprites, sprite animator and text mesh (tk2dBaseSprite, tk2dSprite,
 // tk2dClippedSprite, tk2dSpriteAnimator, tk2dTextMesh). No art: a sprite is only its name, every
 // distinct name gets its own id from one global registry, and a clip is only its name. Describe()
-// gives the host's screen print the sprite name, the current clip and the text.
+// gives the host's screen print the sprite name (and its colour where it isn't white), the current
+// clip and the text.
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -41,7 +42,8 @@ public class tk2dBaseSprite : MonoBehaviour
 	internal override string Describe()
 	{
 		string n = sprite;
-		return n == null ? "sprite" : "sprite=" + n;
+		string c = _color.r == 1f && _color.g == 1f && _color.b == 1f ? "" : " color=" + Num(_color.r) + "," + Num(_color.g) + "," + Num(_color.b);
+		return (n == null ? "sprite" : "sprite=" + n) + c;
 	}
 
 	internal static string Num(float f) { return f.ToString("0.###", CultureInfo.InvariantCulture); }
@@ -67,6 +69,12 @@ public class tk2dClippedSprite : tk2dBaseSprite
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public string clip;                   // the default clip (layouts: `clip=NAME`)
+	public bool playAutomatically;        // plays the default clip when it starts
+
+	void Start()
+	{
+		if (playAutomatically) Play(clip);
+	}
 
 	string current;
 	bool playing;
