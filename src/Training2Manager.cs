@@ -246,6 +246,8 @@ public class Training2Manager : MonoBehaviour
 
 	public void AdOpen()
 	{
+		// AdClose's hide lands on the next tween update, after this reopening: it is called off.
+		LeanTween.cancel(_mainObject);
 		_isOpen = true;
 
 		Init();
@@ -304,8 +306,8 @@ public class Training2Manager : MonoBehaviour
 
 		AudioManager.inst.LoopAudioStop();
 
-		// The zero-length tween hides the screen on the next tween update. Unlike Close, it does
-		// not return control to the jump game, because AdTrainingOpen follows.
+		// The zero-length tween hides the screen on the next tween update, unless AdOpen, which
+		// follows at once, calls it off. Unlike Close, it does not return control to the jump game.
 		var _scale = LeanTween.scale(_mainObject, Vector3.zero, 0.0f);
 		_scale.setEase(LeanTweenType.easeInBack);
 		_scale.onComplete += delegate()

@@ -67,7 +67,7 @@ public class ShopTests : GameTest
 			Host.Wait(0.5f);
 		}
 		Host.Tap(Gold + "FreeGold");
-		Host.Wait(1);
+		Host.Wait(3);
 		Assert.Equal(10, DataManager.SharedInstance.Gold);
 		Assert.Equal("10", Hud("Coin"));
 

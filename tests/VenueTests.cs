@@ -116,7 +116,7 @@ public class VenueTests : GameTest
 		Assert.True(Active(Slot + "ShowAd"));
 		StringWriter log = CaptureLog();
 		Host.Tap(Slot + "ShowAd");
-		Host.Wait(1);
+		Host.Wait(3);
 		Assert.Single(log.ToString().Split('\n'), l => l.Contains("ad shown"));
 		Spin(9000);
 		ReelsShow(4);
@@ -185,6 +185,30 @@ public class VenueTests : GameTest
 		Assert.Equal(0, Data.Gold);
 		Assert.Equal(1, Jump.HealthCount);
 		CutFlies(1);
+		Host.Wait(0.4f);
+		PaidAsShown(Training2);
+		Host.Wait(1.5f);
+		Closed(Training2);
+	}
+
+	[Fact]
+	public void Training2AdReplaysTheRoundOnceTheAdHasPlayed()
+	{
+		VenueRound.Start();
+		Jump.HealthCount = 1;
+		OpenTraining(2);
+		CutFlies(3);
+		Host.Wait(0.5f);
+		UnityEngine.Random.seed = VenueRound.SeedFor(10, 0);      // the replay is offered
+		Host.Wait(2);
+		StringWriter log = CaptureLog();
+		Host.Tap(Training2 + "ShowAd");
+		Host.Wait(1);
+		Assert.DoesNotContain("ad completed", log.ToString());
+		Host.Wait(2);
+		Data.Gold = 0;
+		Jump.HealthCount = 1;
+		CutFlies(3);
 		Host.Wait(0.4f);
 		PaidAsShown(Training2);
 		Host.Wait(1.5f);

@@ -1,8 +1,9 @@
 // Stand-in for the ad plugins: AdmobManager (the AdMob banner, a MonoSingleton of the game) and
 // GalsafenUtils.AdHelper (rewarded video ads). No ads are fetched: a banner is "loaded" when asked,
 // an ad is always ready, and an ad shown plays to its end. Showing one takes the app to the
-// background and back, as a full-screen ad does (OnApplicationPause true then false, through the
-// host), on the next frame; then the callback gets true.
+// background on the next frame, as a full-screen ad does (OnApplicationPause true, through the
+// host), and back two seconds of the simulated clock later, whatever the time scale
+// (OnApplicationPause false); then the callback gets true.
 using System;
 using UnityEngine;
 
@@ -58,15 +59,23 @@ namespace GalsafenUtils
 			go.AddComponent<Playback>().onFinish = onFinish;
 		}
 
-		// The ad on screen: next frame the app leaves for it and comes back, and the ad has completed.
+		// The ad on screen: next frame the app leaves for it, and comes back when it has played.
 		internal class Playback : MonoBehaviour
 		{
+			const float Length = 2f;
 			internal Action<bool> onFinish;
+			float end = -1f;
 
 			void Update()
 			{
+				if (end < 0f)
+				{
+					end = Time.realtimeSinceStartup + Length;
+					Host.Pause();
+					return;
+				}
+				if (Time.realtimeSinceStartup < end) return;
 				Destroy(gameObject);
-				Host.Pause();
 				Host.Resume();
 				Debug.Log("AdHelper: ad completed");
 				if (onFinish != null) onFinish(true);
