@@ -59,6 +59,14 @@ public abstract class GameTest : IDisposable
 		return log;
 	}
 
+	// What the screen shows of a line, e.g. the sprite, clip or text (quoted); "" when nothing.
+	protected static string Screen(string path)
+	{
+		foreach (string line in Host.Show().Split('\n'))
+			if (line.StartsWith(path + ": ")) return line;
+		return "";
+	}
+
 	protected static bool Active(string path)
 	{
 		return Find(path).activeInHierarchy;

@@ -8,9 +8,7 @@ public class HouseTests : GameTest
 	// As the screen shows it.
 	static bool Black(string path)
 	{
-		foreach (string line in Host.Show().Split('\n'))
-			if (line.StartsWith(path + ": ")) return line.Contains(" color=0,0,0 ");
-		return false;
+		return Screen(path).Contains(" color=0,0,0 ");
 	}
 
 	[Fact]

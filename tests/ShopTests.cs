@@ -20,14 +20,6 @@ public class ShopTests : GameTest
 		Host.Wait(2);
 	}
 
-	// What the screen shows of a line, e.g. the sprite, clip or text (quoted).
-	static string Screen(string path)
-	{
-		foreach (string line in Host.Show().Split('\n'))
-			if (line.StartsWith(path + ": ")) return line;
-		return "";
-	}
-
 	// The number the HUD shows for Coin or Health.
 	static string Hud(string what)
 	{
