@@ -5,7 +5,7 @@ public class ArcadeTests : GameTest
 {
 	static MINIGAME_JUMP_MANAGER Jump { get { return MINIGAME_JUMP_MANAGER.inst; } }
 	static DataManager Data { get { return DataManager.SharedInstance; } }
-	const string Brick = "ArcadeManager/MainObject", Jail = "JailBreakerManager/MainObject";
+	const string Brick = "MainCamera/ArcadeManager/MainObject", Jail = "MainCamera/JailBreakerManager/MainObject";
 
 	// The arcade venue opens one of its two games by a draw; this draws the brick breaker.
 	static void OpenBrickBreaker()
@@ -49,7 +49,7 @@ public class ArcadeTests : GameTest
 
 		OpenBrickBreaker();
 		Host.Tap(Brick + "/START");
-		Host.Land(Brick + "/Ball", "ArcadeManager");
+		Host.Land(Brick + "/Ball", "MainCamera/ArcadeManager");
 		Host.Wait(0.5f);
 		Assert.True(Active(Brick + "/GameOver"));
 		Assert.Equal(6, Data.Gold);

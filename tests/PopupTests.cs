@@ -51,23 +51,23 @@ public class PopupTests : GameTest
 	{
 		Round();
 		VenueClosed();
-		Assert.True(Active("ReviewManager/MainObject"));
+		Assert.True(Active("MainCamera/ReviewManager/MainObject"));
 		Assert.Equal(1, DataManager.SharedInstance.Review);
-		Host.Tap("ReviewManager/MainObject/EXIT");
+		Host.Tap("MainCamera/ReviewManager/MainObject/EXIT");
 		Host.Wait(1);
-		Assert.False(Active("ReviewManager/MainObject"));
+		Assert.False(Active("MainCamera/ReviewManager/MainObject"));
 
 		Restart(DataFolder);
 		Assert.Equal(1, DataManager.SharedInstance.Review);
 		VenueClosed();
-		Assert.False(Active("ReviewManager/MainObject"));
+		Assert.False(Active("MainCamera/ReviewManager/MainObject"));
 		Assert.True(MINIGAME_JUMP_MANAGER.inst.IsPlaying);
 	}
 
 	[Fact]
 	public void FirstCloseOfHowToPlayStartsTheTutorialWhichWalksItsThreeJumps()
 	{
-		const string next = "TutoManager/MainObject/NEXT";
+		const string next = "MainCamera/TutoManager/MainObject/NEXT";
 		Round(0);
 		Rigidbody2D body = Find(Player).GetComponent<Rigidbody2D>();
 		MINIGAME_JUMP_PLAYER_SCRIPT player = Find(Player).GetComponent<MINIGAME_JUMP_PLAYER_SCRIPT>();
@@ -76,9 +76,9 @@ public class PopupTests : GameTest
 		Host.Wait(1);
 		Assert.True(Active(next));
 		// The player's own touches are ignored meanwhile.
-		Host.Press("TouchArea");
+		Host.Press("MainCamera/TouchArea");
 		Host.Wait(0.5f);
-		Host.Release("TouchArea");
+		Host.Release("MainCamera/TouchArea");
 		Assert.Equal("eNone", player.PlayerState);
 
 		// A short jump, a long one, then a double jump held mid-air until NEXT.
@@ -103,7 +103,7 @@ public class PopupTests : GameTest
 		Host.Wait(1.5f);
 		Assert.True(Active(next + "/Continue"));
 		Host.Tap(next);
-		Assert.False(Active("TutoManager/MainObject"));
+		Assert.False(Active("MainCamera/TutoManager/MainObject"));
 		Assert.False(MINIGAME_JUMP_MANAGER.inst._tutomanager._tutorial);
 
 		// Seen and saved: the next start goes straight to play.
@@ -134,8 +134,8 @@ public class PopupTests : GameTest
 	{
 		Round();
 		Host.Wait(2);
-		Assert.False(Active("EventManager/MainObject"));
-		Assert.False(Active("EventManager/Black"));
+		Assert.False(Active("MainCamera/EventManager/MainObject"));
+		Assert.False(Active("MainCamera/EventManager/Black"));
 	}
 
 	[Fact]
@@ -144,16 +144,16 @@ public class PopupTests : GameTest
 		Round();
 		StringWriter log = CaptureLog();
 		CaughtOnABuilding();
-		Assert.True(Active("DDUNGADManager/MainObject"));
-		Host.Tap("DDUNGADManager/MainObject/EXIT");
-		Assert.False(Active("DDUNGADManager/MainObject"));
+		Assert.True(Active("MainCamera/DDUNGADManager/MainObject"));
+		Host.Tap("MainCamera/DDUNGADManager/MainObject/EXIT");
+		Assert.False(Active("MainCamera/DDUNGADManager/MainObject"));
 		Assert.Contains("Admob: banner on", log.ToString());
 		Assert.DoesNotContain("com.zenlalix.ddung", log.ToString());
 
 		Restart(DataFolder);
 		CaughtOnABuilding();
-		Host.Tap("DDUNGADManager/MainObject/Button");
+		Host.Tap("MainCamera/DDUNGADManager/MainObject/Button");
 		Assert.Contains("market://details?id=com.zenlalix.ddung", log.ToString());
-		Assert.False(Active("DDUNGADManager/MainObject"));
+		Assert.False(Active("MainCamera/DDUNGADManager/MainObject"));
 	}
 }

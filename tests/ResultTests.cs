@@ -69,7 +69,7 @@ public class ResultTests : RoundTest
 		Host.Wait(3);
 		Host.Tap(Board + "RECORD/Continue");
 		Host.Wait(1);
-		Assert.True(Active("BuyGoldManager/MainObject"));
+		Assert.True(Active("MainCamera/BuyGoldManager/MainObject"));
 		Assert.Equal(50, Data.Gold);
 		Assert.False(Manager.IsPlaying);
 	}
@@ -100,11 +100,11 @@ public class ResultTests : RoundTest
 		Host.Wait(3);
 		Host.Tap(Board + "NEW_RECORD/FaceBookShare");
 		Host.Wait(0.5f);
-		Assert.True(Active("ScreenShotManager/MainObject"));
-		Host.Tap("ScreenShotManager/MainObject/Share");
+		Assert.True(Active("MainCamera/ScreenShotManager/MainObject"));
+		Host.Tap("MainCamera/ScreenShotManager/MainObject/Share");
 		Host.Wait(1);
 		Assert.Equal(10, Data.Gold);
-		Assert.False(Active("ScreenShotManager/MainObject"));
+		Assert.False(Active("MainCamera/ScreenShotManager/MainObject"));
 		string post = Directory.GetFiles(Path.Combine(DataFolder, "facebook", "photos"), "*.txt")[0];
 		Assert.Contains("New Record  1 M", File.ReadAllText(post));
 	}

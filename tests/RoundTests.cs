@@ -49,9 +49,9 @@ public abstract class RoundTest : GameTest
 
 	protected static void Jump(float hold = 0.3f)
 	{
-		Host.Press("TouchArea");
+		Host.Press("MainCamera/TouchArea");
 		Host.Wait(hold);
-		Host.Release("TouchArea");
+		Host.Release("MainCamera/TouchArea");
 		Host.Wait(0.1f);
 	}
 
@@ -232,7 +232,7 @@ public class RoundTests : RoundTest
 		Round(EGameType.eRecord);
 		int n = Reach<PlatformTower>();
 		Jump();
-		Host.Press("TouchArea");        // held from the double jump into a charge on the crane
+		Host.Press("MainCamera/TouchArea");        // held from the double jump into a charge on the crane
 		LandOn(Top(n), -0.4f, 0.5f);
 		Assert.InRange(Find(Top(n)).transform.eulerAngles.z, 5f, 20f);
 		Assert.False(Manager.bCrainDestroy);

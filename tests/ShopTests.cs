@@ -4,8 +4,8 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-	const string Gold = "BuyGoldManager/MainObject/";
-	const string Costume = "CostumeManager/MainObject/BuyCostume/Main/";
+	const string Gold = "MainCamera/BuyGoldManager/MainObject/";
+	const string Costume = "MainCamera/CostumeManager/MainObject/BuyCostume/Main/";
 	const string Player = "MINIGAME_JUMP_PLAYER_SCRIPT";
 
 	// A round in JUMP past the first-run screens, with this much gold.

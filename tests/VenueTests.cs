@@ -55,7 +55,7 @@ public class VenueTests : GameTest
 {
 	static MINIGAME_JUMP_MANAGER Jump { get { return MINIGAME_JUMP_MANAGER.inst; } }
 	static DataManager Data { get { return DataManager.SharedInstance; } }
-	const string Slot = "SlotManager/MainObject/", Training = "TrainingManager/MainObject/", Training2 = "Training2Manager/MainObject/";
+	const string Slot = "MainCamera/SlotManager/MainObject/", Training = "MainCamera/TrainingManager/MainObject/", Training2 = "MainCamera/Training2Manager/MainObject/";
 
 	static void Closed(string popup)
 	{
@@ -71,18 +71,18 @@ public class VenueTests : GameTest
 		VenueRound.Start(d => { d.Gold = 1005; d.JumpForceLimite = 110; });
 		Jump.HealthCount = 1;
 		VenueRound.ToVenue("Shop");
-		Assert.True(Active("ShopManager/MainObject"));
+		Assert.True(Active("MainCamera/ShopManager/MainObject"));
 
-		Host.Tap("ShopManager/MainObject/BuyItem/Health");
+		Host.Tap("MainCamera/ShopManager/MainObject/BuyItem/Health");
 		Assert.Equal(1000, Data.Gold);
 		Assert.Equal(5, Jump.HealthCount);
-		Host.Tap("ShopManager/MainObject/BuyItem/JumpGauge");
-		Host.Tap("ShopManager/MainObject/BuyItem/JumpGauge");
+		Host.Tap("MainCamera/ShopManager/MainObject/BuyItem/JumpGauge");
+		Host.Tap("MainCamera/ShopManager/MainObject/BuyItem/JumpGauge");
 		Assert.Equal(500, Data.Gold);
 		DataManager saved = VenueRound.Saved(DataFolder);
 		Assert.Equal(120, saved.JumpForceLimite);
 		Assert.Equal(500, saved.Gold);
-		Closed("ShopManager/MainObject/");
+		Closed("MainCamera/ShopManager/MainObject/");
 	}
 
 	// Press, the roll the spin is to draw, release; the reels run out.
@@ -220,10 +220,10 @@ public class VenueTests : GameTest
 	{
 		VenueRound.Start();
 		VenueRound.ToVenue("CollectionTower");
-		Transform item = Find("CollectionRewardManager/MainObject/GetReward").transform.GetChild(5);
+		Transform item = Find("MainCamera/CollectionRewardManager/MainObject/GetReward").transform.GetChild(5);
 		string[] name = item.name.Replace("(Clone)", "").Split('_');
 		int num = int.Parse(name[0]) * 15 + int.Parse(name[1]) - 1;
-		Host.Tap("CollectionRewardManager/MainObject/KEEP");
+		Host.Tap("MainCamera/CollectionRewardManager/MainObject/KEEP");
 		Host.Wait(1);
 		Assert.True(VenueRound.Saved(DataFolder).GetCollection(num));
 		Assert.True(Jump.IsPlaying);
@@ -231,11 +231,11 @@ public class VenueTests : GameTest
 		Host.Boot(DataFolder, 1);
 		VenueRound.Start(d => { for (int i = 0; i < 90; i++) d.SetCollection(i, true); });
 		VenueRound.ToVenue("CollectionTower");
-		Assert.False(Active("CollectionRewardManager/MainObject/KEEP"));
-		Host.Tap("CollectionRewardManager/MainObject/SELL");
+		Assert.False(Active("MainCamera/CollectionRewardManager/MainObject/KEEP"));
+		Host.Tap("MainCamera/CollectionRewardManager/MainObject/SELL");
 		Host.Wait(1);
 		Assert.Equal(3, Data.Gold);
-		Assert.False(Active("CollectionRewardManager/MainObject"));
+		Assert.False(Active("MainCamera/CollectionRewardManager/MainObject"));
 	}
 
 	// Slot weights 0, 3500, 3000, 1000, 2500 over rolls 0..9999: the rolls either side of each
