@@ -17,10 +17,12 @@ public class BirdEvent : MonoBehaviour {
 		bFlying = false;
 	}
 	/// <summary>
-	/// Runs on every activation, so a reused bird gets a new spot and facing each time.
+	/// Runs on every activation, so a reused bird gets a new spot and facing each time, and pecks
+	/// again until the player comes near.
 	/// </summary>
 	public void OnEnable()
 	{
+		bFlying = false;
 		Bird = GetComponent<tk2dSpriteAnimator>();
 		BirdAttack = transform.FindChild("birdAttack").GetComponent<ParticleSystem>();
 		float _posxValue = Random.Range(-2.0f,2.0f);
@@ -84,8 +86,7 @@ public class BirdEvent : MonoBehaviour {
 		Bird.Play("Flying");
 	}
 	/// <summary>
-	/// Deactivating triggers OnEnable again on reuse. bFlying is reset only in Start, so a reused
-	/// bird is not reset by this.
+	/// Deactivating triggers OnEnable again on reuse, which resets bFlying.
 	/// </summary>
 	void EndPosition()
 	{

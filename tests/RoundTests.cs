@@ -177,6 +177,16 @@ public class RoundTests : RoundTest
 		Assert.Equal(top.position.y + 1f, Player.transform.position.y, 3);
 		Host.Wait(0.5f);
 		Assert.True(bird.GetComponent<tk2dSpriteAnimator>().IsPlaying("Flying"));
+
+		// Back from the pool it pecks again, and takes off again.
+		Host.Wait(5);
+		for (int i = 0; i < 60 && !bird.activeSelf; i++) Hop(0);
+		Host.Wait(1);
+		Assert.True(bird.GetComponent<tk2dSpriteAnimator>().IsPlaying("Eat"));
+		Jump();
+		Host.Land(PathOf(Player), Top(2));
+		Host.Wait(0.5f);
+		Assert.True(bird.GetComponent<tk2dSpriteAnimator>().IsPlaying("Flying"));
 	}
 
 	[Fact]
