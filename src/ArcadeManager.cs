@@ -343,7 +343,7 @@ public class ArcadeManager : MonoSingleton<ArcadeManager>
             // After a successful ad the current board is closed and reopened through the jump
             // manager. A failed ad leaves the game-over screen as it is.
             AdArcadeClose();
-            MonoSingleton<MINIGAME_JUMP_MANAGER>.inst.ArcadeOpen();
+            MonoSingleton<MINIGAME_JUMP_MANAGER>.inst.AdArcadeOpen();
         }
         else
         {

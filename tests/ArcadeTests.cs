@@ -56,6 +56,29 @@ public class ArcadeTests : GameTest
 		ClosedBackIntoTheRound(Brick);
 	}
 
+	[Fact]
+	public void BrickBreakerAdReplaysTheSameGameOnceWithNoSecondOffer()
+	{
+		VenueRound.Start();
+		OpenBrickBreaker();
+		Host.Tap(Brick + "/START");
+		UnityEngine.Random.seed = VenueRound.SeedFor(10, 0);      // the replay is offered
+		Host.Land(Brick + "/Ball", "MainCamera/ArcadeManager");
+		Host.Wait(1);
+		Assert.True(Active(Brick + "/ShowAd"));
+		Host.Tap(Brick + "/ShowAd");
+		UnityEngine.Random.seed = VenueRound.SeedFor(2, 1);       // a new draw would give the jail breaker
+		Host.Wait(3);
+		Assert.True(Active(Brick));
+		Host.Tap(Brick + "/START");
+		UnityEngine.Random.seed = VenueRound.SeedFor(10, 0);
+		Host.Land(Brick + "/Ball", "MainCamera/ArcadeManager");
+		Host.Wait(1);
+		Assert.True(Active(Brick + "/GameOver"));
+		Assert.False(Active(Brick + "/ShowAd"));
+		ClosedBackIntoTheRound(Brick);
+	}
+
 	static void Taps(int count)
 	{
 		for (int i = 0; i < count; i++)
