@@ -22,6 +22,7 @@ public class MINIGAME_JUMP_MANAGER : MonoSingleton<MINIGAME_JUMP_MANAGER>
     public ScreenShotManager _ScreenShotManager;
     public ReviewManager _ReviewManager;
     public DDUNGADManager _DDUNGADManager;
+    public EventManager _EventManager;
     public TutoManager _tutomanager;
     public PlayButtonAnimScript StartButton;               // 결과 보드
     public Transform PoliceCar;
@@ -796,6 +797,11 @@ public class MINIGAME_JUMP_MANAGER : MonoSingleton<MINIGAME_JUMP_MANAGER>
     /// </summary>
     public bool EXIT_Check()
     {
+        if (_EventManager.IsOpen)
+        {
+            _EventManager.EventClose();
+            return true;
+        }
         if (_BuyGoldManager.IsOpen)
         {
             _BuyGoldManager.GoldClose();

@@ -139,6 +139,19 @@ public class PopupTests : GameTest
 	}
 
 	[Fact]
+	public void TheBackKeyClosesTheEventBoardAndLeavesTheRoundPlaying()
+	{
+		Round();
+		Find("MainCamera/EventManager").SendMessage("EventBoardOn", null, SendMessageOptions.RequireReceiver);     // as in its dates
+		Host.Wait(0.5f);
+		Host.Key(KeyCode.Escape);
+		Host.Wait(0.5f);
+		Assert.False(Active("MainCamera/EventManager/MainObject"));
+		Assert.False(Active("OptionManager/Pause"));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void PromotionAfterGameOverLinksToTheStoreOrCloses()
 	{
 		Round();
