@@ -145,6 +145,7 @@ public class ArcadeManager : MonoSingleton<ArcadeManager>
         _ArcadeOpen = true;
 
 
+        LeanTween.cancel(ShowAd);
         ShowAd.SetActive(false);
 
         StartButton.transform.localScale = Vector3.one;
@@ -225,6 +226,7 @@ public class ArcadeManager : MonoSingleton<ArcadeManager>
         Ball.transform.localPosition = new Vector3(0f, -4.4f, -1f);
         Bar.SetActive(true);
         Ball.SetActive(true);
+        LeanTween.cancel(StartButton);
         LeanTween.scale(StartButton, Vector3.one * 1.1f, 0.3f).setLoopPingPong().setUseEstimatedTime(true);
     }
 

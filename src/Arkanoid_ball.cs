@@ -11,6 +11,11 @@ public class Arkanoid_ball : MonoBehaviour {
 		_bar = GameObject.Find("Bar").GetComponent<Arkanoid_bar>();
 		_rb = this.GetComponent<Rigidbody2D>();
 	}
+
+	// Each game enables the ball anew, so it waits for a press again.
+	void OnEnable () {
+		_start = false;
+	}
 	
 	void Update () {
 		if(!MonoSingleton<ArcadeManager>.inst.IsPlaying) {
@@ -52,7 +57,6 @@ public class Arkanoid_ball : MonoBehaviour {
 		if(collider.gameObject.GetInstanceID() != _bar.gameObject.GetInstanceID()) 
 			return;
 
-		MonoSingleton<AudioManager>.inst.AudioPlay(AudioManager.SoundEff._BallBounceClip);
 		// On the bar only, the bar's last per-frame step times 10 is added to horizontal speed,
 		// letting the player steer.
 		Vector2 vel = new Vector2(_rb.velocity.x + (_bar._force * 10f), _rb.velocity.y);

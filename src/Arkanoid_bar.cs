@@ -29,6 +29,10 @@ public class Arkanoid_bar : MonoBehaviour {
 		_RIGHT.OnUp += this.RightButtonUp;
 	}
 
+	void OnEnable() {
+		_startTouch = false;
+	}
+
 	void Update() {
 		if(!MonoSingleton<ArcadeManager>.inst.IsPlaying) {
 			return;
