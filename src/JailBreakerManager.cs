@@ -187,6 +187,7 @@ public class JailBreakerManager : MonoBehaviour
 
         LeanTween.scale(MainObject, Vector3.one, 0.3f).setEase(LeanTweenType.easeOutBack).setDelay(0.2f).onComplete += () =>
         {
+            LeanTween.cancel(StartButton);
             LeanTween.scale(StartButton, Vector3.one * 1.1f, 0.4f).setLoopPingPong();
             Init();
         };
@@ -209,6 +210,7 @@ public class JailBreakerManager : MonoBehaviour
 
         LeanTween.scale(MainObject, Vector3.one, 0.05f) .setEase(LeanTweenType.easeOutBack).setDelay(0.1f).onComplete += () =>
         {
+            LeanTween.cancel(StartButton);
             LeanTween.scale(StartButton, Vector3.one * 1.1f, 0.4f).setLoopPingPong();
             Init();
         };
@@ -224,6 +226,7 @@ public class JailBreakerManager : MonoBehaviour
         // to 11 hide the mask and swap the whole body sprite.
         if (_type < 2)
         {
+            _mask.gameObject.SetActive(true);
             _mask.spriteId = _mask.GetSpriteIdByName(string.Format("mask0{0}-001", _type + 1));
             _character.spriteId = _character.GetSpriteIdByName("c-base001");
         }
@@ -293,6 +296,7 @@ public class JailBreakerManager : MonoBehaviour
         // IsOpen becomes true here, not in ArcadeOpen itself.
         _ArcadeOpen = true;
 
+        LeanTween.cancel(ShowAd);
         ShowAd.SetActive(false);
 
         StartButton.transform.localScale = Vector3.one;
@@ -331,10 +335,11 @@ public class JailBreakerManager : MonoBehaviour
         GameOverText.SetActive(false);
         HAND.SetActive(true);
 
-        // On the ad path the start button pulse begins right away, as well as after the short open
-        // tween.
+        // On the ad path the start button pulse begins right away, and begins again after the short
+        // open tween; a pulse already running is cancelled first, so only one runs.
         if (_bAd)
         {
+            LeanTween.cancel(StartButton);
             LeanTween.scale(StartButton, Vector3.one * 1.1f, 0.4f).setLoopPingPong();
         }
 
@@ -342,8 +347,10 @@ public class JailBreakerManager : MonoBehaviour
 
     public void Clear()
     {
-        // The character flies off while the coins are awarded. GameClear follows 2 s later, which
-        // gives the animation time to play before the pause.
+        // The timer stops at the clear, so it cannot end the won game. The character flies off
+        // while the coins are awarded. GameClear follows 2 s later, which gives the animation time
+        // to play before the pause.
+        StopCoroutine("TimerPlay");
         LeanTween.moveY(CharacterBody, 30, 0.5f);
         MonoSingleton<MINIGAME_JUMP_MANAGER>.inst.CoinChange(10);
         MonoSingleton<MINIGAME_JUMP_MANAGER>.inst.CoinMoveEvent(MainObject.transform.position.pZ(-5), 0.3f, 10);
