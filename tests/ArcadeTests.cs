@@ -49,6 +49,8 @@ public class ArcadeTests : GameTest
 
 		OpenBrickBreaker();
 		Host.Tap(Brick + "/START");
+		Host.Wait(0.5f);
+		Assert.Equal(Vector2.zero, Find(Brick + "/Ball").rigidbody2D.velocity);     // the new ball waits for a press
 		Host.Land(Brick + "/Ball", "MainCamera/ArcadeManager");
 		Host.Wait(0.5f);
 		Assert.True(Active(Brick + "/GameOver"));
@@ -89,7 +91,7 @@ public class ArcadeTests : GameTest
 	public void JailBreakerFreesThePrisonerAfter48TapsForTenCoinsElseTheTimerEndsIt()
 	{
 		Host.Boot(DataFolder, 2);       // a course whose arcade venue draws the jail breaker
-		VenueRound.Start();
+		VenueRound.Start(d => d.MaskNum = 2);      // a costume without the mask
 		VenueRound.ToVenue("Arcade");
 		Assert.True(Active(Jail));
 		Host.Tap(Jail + "/START");
@@ -101,8 +103,10 @@ public class ArcadeTests : GameTest
 		Assert.True(Active(Jail + "/GameOver"));
 		ClosedBackIntoTheRound(Jail);
 
+		Data.MaskNum = 0;
 		Jump._JailBreakerManager.ArcadeOpen();
 		Host.Wait(1);
+		Assert.True(Active(Jail + "/Character/Mask"));
 		Host.Tap(Jail + "/START");
 		Taps(47);
 		Host.Wait(8);
