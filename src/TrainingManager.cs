@@ -38,7 +38,8 @@ public class TrainingManager : MonoBehaviour
 
     /// <summary>
     /// Gates TrainingClose; false from the moment a cut starts until the result text has finished
-    /// scaling in, and true again once the hand hint starts.
+    /// scaling in, and from a close until the next open; true again once the hand hint starts with
+    /// no cut under way.
     /// </summary>
     private bool _bEXIT;
 
@@ -103,11 +104,12 @@ public class TrainingManager : MonoBehaviour
 
     /// <summary>
     /// Ignored while a cut or its result is animating, so the player cannot leave before the reward
-    /// has been granted.
+    /// has been granted, and while a close is already under way.
     /// </summary>
     public void TrainingClose()
     {
         if (!_bEXIT) { return; }
+        _bEXIT = false;
         _bAd = false;
         if (LeanTween.isTweening(ShowAd))
         {
@@ -239,11 +241,12 @@ public class TrainingManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs both from Init and when the open tween ends; it also re-enables exiting.
+    /// Runs both from Init and when the open tween ends; it also re-enables exiting, unless a cut
+    /// has started meanwhile.
     /// </summary>
     void HelpHand()
     {
-        _bEXIT = true;
+        _bEXIT = !_Cut;
         // Loops the hint hand 99 times along a diagonal; independent of timeScale.
         LeanTween.moveLocal(HAND, new Vector3(-3.5f, -6f, -2f), 1f).setRepeat(99).setUseEstimatedTime(true).setFrom(new Vector3(4f, 1f, -2f));
     }
