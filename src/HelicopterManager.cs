@@ -139,6 +139,7 @@ public class HelicopterManager : MonoBehaviour
 	void OnDisable()
 	{
 		LeanTween.cancel(gameObject);
+		LeanTween.cancel(Tail);
 
 		collider2D.enabled = true;
 		transform.localRotation = Quaternion.Euler(Vector3.zero);
