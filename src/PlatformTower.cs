@@ -69,11 +69,12 @@ public class PlatformTower : MonoBehaviour {
                     _middle.gameObject.SetActive(false);
                 }
 
-                break;
+                continue;
             }
 
-            // A missing middle piece at or below targetFloor throws here.
-            _middle.gameObject.SetActive(true);
+            if(_middle != null) {
+                _middle.gameObject.SetActive(true);
+            }
         }
     }
 

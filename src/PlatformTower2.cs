@@ -62,10 +62,12 @@ public class PlatformTower2 : MonoBehaviour {
                     _middle.gameObject.SetActive(false);
                 }
 
-                break;
+                continue;
             }
 
-            _middle.gameObject.SetActive(true);
+            if(_middle != null) {
+                _middle.gameObject.SetActive(true);
+            }
         }
 
         TowerAnim();
