@@ -334,7 +334,7 @@ public class PlayButtonAnimScript : MonoBehaviour {
 		// The distance's digit count picks the X offset for both counters, one unit per digit:
 		// "123" has length 3, so index 2 and an offset of 3.0. If the distance has more digits
 		// than the table covers, the "M" meter labels are hidden instead.
-		if(_TextSize.Length >= CheckDistance.Length - 1) {
+		if(_TextSize.Length >= CheckDistance.Length) {
 			CountText.transform.localPosition = CountText.transform.localPosition.sX(_TextSize[CheckDistance.Length - 1]);
 			RecordCount.transform.localPosition = RecordCount.transform.localPosition.sX(_TextSize[CheckDistance.Length - 1]);
 		} else {
@@ -433,6 +433,8 @@ public class PlayButtonAnimScript : MonoBehaviour {
 		if(_object == null)
 			return;
 		
+		// A pulse left from an earlier reveal is stopped, so only one runs.
+		LeanTween.cancel (_object);
 		_object.SetActive(true);
 		
 		LeanTween.scale (_object, new Vector3(1.3f, 1f, 1f), 0.1f).setEase (LeanTweenType.easeOutSine);
@@ -522,7 +524,8 @@ public class PlayButtonAnimScript : MonoBehaviour {
 		// Both looping animations start only when the Arcade scale-up finishes, which is also when
 		// the Record one finishes, since both take 0.2 s.
 		lt2.onComplete = () => {
-			LeanTween.scale (_playImg, Vector3.one, 0.2f);
+			LeanTween.scale (Record_play, Vector3.one, 0.2f);
+			LeanTween.scale (Arcade_play, Vector3.one, 0.2f);
 			StartCoroutine ("_playImgAnim_RecordGame");
 			StartCoroutine ("_playImgAnim_ArcadeGame");
 		};
@@ -623,13 +626,12 @@ public class PlayButtonAnimScript : MonoBehaviour {
 		if (!_bTouch)
 			return;
 
-		StopCoroutine("RecordEvent");
-
 		// Continuing costs 100 coins. With fewer, the coin purchase screen opens and nothing else
 		// changes.
 		if (DataManager.SharedInstance.Gold < 100) {
 			MonoSingleton<MINIGAME_JUMP_MANAGER>.inst._BuyGoldManager.GoldOpen ();
 		} else {
+			StopCoroutine("RecordEvent");
 			// Stops the button reveal so it cannot reactivate the panels that Init hides.
 			StopCoroutine("ButtonOn");
 			MonoSingleton<GoogleAnalyticsManager>.inst.LogEvent ("BUY", "Continue");

@@ -46,6 +46,8 @@ public class ResultTests : RoundTest
 		Host.Wait(3);
 		Assert.False(Active(Board + "NEW_RECORD"));
 		Assert.True(Active(Board + "RECORD/Continue"));
+		foreach (string thief in new[] { "Record_Play", "Arcade_Play" })     // grown on the slide-in, back to size
+			Assert.Equal(1f, Find(Board + "Button/" + thief).transform.localScale.x, 3);
 		Assert.Equal(2, Data.MaxDistance);
 	}
 
