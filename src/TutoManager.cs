@@ -113,6 +113,8 @@ public class TutoManager : MonoBehaviour
         _Next = false;
 
         TutorialShortJump();
+        // The touch goes down 0.1 s into the short jump; the check starts after it.
+        yield return new WaitForSeconds(0.2f);
 
         // Waits until the player reports state "eNone" before showing the next step.
         while (_player.PlayerState != "eNone")
