@@ -134,12 +134,14 @@ public class PlatformBuilding : MonoBehaviour {
 
     /// <summary>
     /// This undoes the same window range as PolicePlay, so FloorHeight must not change between the
-    /// two calls. It also clears PoliceDelay.
+    /// two calls. It also hides the officer that PolicePlay may be moving to the building, and
+    /// clears PoliceDelay.
     /// </summary>
     public void PoliceStop() {
         StopCoroutine("PolicePlay");
 
         this.Police.gameObject.SetActive(false);
+        MINIGAME_JUMP_MANAGER.inst.Police.gameObject.SetActive(false);
 
         for(int i = 5 - this._iFloor; i >= 0; i--) {
             _window[i].spriteId = _window[i].GetSpriteIdByName("WIN001");
