@@ -313,6 +313,8 @@ public class HouseManager : MonoSingleton<HouseManager>
 
     void RewardClick(tk2dUIItem _item)
     {
+        // Paid once: a second tap during the shrink does nothing.
+        _item.OnClickUIItem -= RewardClick;
 
         // The reward button's object name is its floor index, set up in Init by finding the child
         // named i.ToString(). The conversion throws if the name is not numeric.

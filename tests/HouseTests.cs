@@ -33,6 +33,7 @@ public class HouseTests : GameTest
 
 		Host.Tap(Floor + "Floor1/1");
 		Host.Tap(Floor + "Floor0/0");
+		Host.Tap(Floor + "Floor0/0");       // again while it shrinks
 		Host.Wait(1);
 		Assert.Equal(100, DataManager.SharedInstance.Gold);
 		Assert.Contains("achievement YOUR_ACHIEVEMENT_ID_1 progress 100", log.ToString());
