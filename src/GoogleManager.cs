@@ -105,7 +105,7 @@ public class GoogleManager : ScriptableObject
 
     /// <summary>
     /// Only a successful open sets _initialized and _game; until then LoadGameData and SaveGame log
-    /// and return.
+    /// and return. A failed open falls back to the local data, as a failed sign-in does.
     /// </summary>
     private void OnSavedGameOpened(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
@@ -118,6 +118,7 @@ public class GoogleManager : ScriptableObject
         else
         {
             Debug.Log("Failed to open google saved game. " + status);
+            DataManager.SharedInstance.LoadData();
         }
     }
 
