@@ -184,8 +184,8 @@ public class AudioManager : MonoSingleton<AudioManager> {
 		StartCoroutine("BeepSecondPlay");
 	}
 	/// <summary>
-	/// Plays the health beep twice, half a second apart. BeepStop halts the source but does not end
-	/// this coroutine, so a second beep can still follow a stop.
+	/// Plays the health beep twice, half a second apart. BeepStop ends this coroutine and halts the
+	/// source, so no second beep follows a stop.
 	/// </summary>
 	IEnumerator BeepSecondPlay()
 	{
@@ -195,6 +195,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
 	}
 	public void BeepStop()
 	{
+		StopCoroutine("BeepSecondPlay");
 		_BeepClipAudio.Stop();
 	}
 
