@@ -259,7 +259,7 @@ public class CostumeManager : MonoBehaviour
 
     void RightButton()
     {
-        if (_iMask < _costumeCount)
+        if (_iMask < _costumeCount - 1)
         {
             _iMask++;
         }
