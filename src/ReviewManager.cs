@@ -52,9 +52,9 @@ public class ReviewManager : MonoBehaviour {
 	{
 		string lang = DataManager.SharedInstance.Lang;
         
-        // Both this lookup and the one below fetch Review/TEXT, so "did_you_have_fun" is the
-        // sprite that stays; sprite names are prefixed with DataManager.Lang.
-        tk2dSprite _reviewYesButtonChild = transform.FindChild("MainObject/Review/TEXT").GetComponent<tk2dSprite>();
+        // The Yes button's label, then the review text; sprite names are prefixed with
+        // DataManager.Lang.
+        tk2dSprite _reviewYesButtonChild = transform.FindChild("MainObject/Review/Button/TEXT").GetComponent<tk2dSprite>();
         _reviewYesButtonChild.spriteId = _reviewYesButtonChild.GetSpriteIdByName(lang + "yes");
         
         tk2dSprite _reviewButtonClose = transform.FindChild("MainObject/EXIT/TEXT").GetComponent<tk2dSprite>();
@@ -89,13 +89,15 @@ public class ReviewManager : MonoBehaviour {
 	public void ReviewOpen()
 	{
 		// Repeated calls while open are ignored. ReviewClose clears the flag at once, so reopening
-		// during the close tween is allowed.
+		// during the close tween is allowed; that tween is cancelled, so its end does not hide the
+		// popup again.
 		if(_bReviewOpen)
 			return;
 		
 		_bReviewOpen = true;
 
 		Init();
+		LeanTween.cancel(MainObject);
 
 		MainObject.transform.localScale = Vector3.zero;
         MainObject.SetActive(true);
