@@ -537,18 +537,18 @@ public class OptionManager : MonoSingleton<OptionManager>
 			{
 				MoreappsComingsoon.SetActive(false);
 			}
-			else
+			if (DataManager.SharedInstance.MoreappsDDUNG == 1 || DataManager.SharedInstance.MoreappsDUCK == 1)
 			{
 				if (DataManager.SharedInstance.MoreappsDDUNG == 1)
 				{
 					transform.FindChild("Moreapps/Button").gameObject.SetActive(false);
 					transform.FindChild("Moreapps/Button3").localPosition = new Vector3(0, 5.5f, -1);
 				}
-				else if (DataManager.SharedInstance.MoreappsDUCK == 1)
+				if (DataManager.SharedInstance.MoreappsDUCK == 1)
 				{
 					transform.FindChild("Moreapps/Button3").gameObject.SetActive(false);
 				}
-				else
+				if (DataManager.SharedInstance.MoreappsDDUNG == 1 && DataManager.SharedInstance.MoreappsDUCK == 1)
 				{
 					MoreappsComingsoon.SetActive(true);
 				}
