@@ -49,8 +49,8 @@ public class ArcadeManager : MonoSingleton<ArcadeManager>
             MainObject.SetActive(false);
             Time.timeScale = 1f;
 
-            int num = MonoSingleton<MINIGAME_JUMP_MANAGER>.inst.BGMNum;
-            if (num == 0)
+            int bgmType = MonoSingleton<MINIGAME_JUMP_MANAGER>.inst.BGMNum;
+            if (bgmType == 0)
             {
                 MonoSingleton<AudioManager>.inst.BGMPlay(AudioManager.SoundBGM._GameBGM2Clip);
             }
@@ -167,31 +167,31 @@ public class ArcadeManager : MonoSingleton<ArcadeManager>
             CubeObject[i].GetComponent<Arkanoid_cube>().GoldCube = false;
         }
 
-        List<int> nums = new List<int>();
+        List<int> pickedIndices = new List<int>();
         // Picks 7 distinct indices out of the 12 cubes: the first becomes the bonus (MeetCube)
         // brick, the other six gold bricks. The retry loop needs at least 7 cubes or it never
         // ends.
         for (int i = 0; i < 7; i++)
         {
-            int num;
+            int index;
             // Redraws until the index is unused, so no cube gets both flags and exactly six are
             // gold.
             do
             {
-                num = Random.Range(0, CubeObject.Length);
+                index = Random.Range(0, CubeObject.Length);
             }
-            while (nums.Contains(num));
+            while (pickedIndices.Contains(index));
 
             if (i == 0)
             {
-                CubeObject[num].GetComponent<Arkanoid_cube>().MeetCube = true;
+                CubeObject[index].GetComponent<Arkanoid_cube>().MeetCube = true;
             }
             else
             {
-                CubeObject[num].GetComponent<Arkanoid_cube>().GoldCube = true;
+                CubeObject[index].GetComponent<Arkanoid_cube>().GoldCube = true;
             }
 
-            nums.Add(num);
+            pickedIndices.Add(index);
         }
 
         GameOverText.SetActive(false);

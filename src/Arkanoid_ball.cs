@@ -24,16 +24,16 @@ public class Arkanoid_ball : MonoBehaviour {
 		// Launches once on the first button press, tilted toward the bar's current motion.
 		if(!_start && _bar._startTouch) {
 			_start = true;
-			float a = 0f;
+			float launchX = 0f;
 			// Adds a base of ±1 to the bar force, so a moving bar always angles the launch; a
 			// still bar sends it straight up.
 			if(_bar._force > 0f) {
-				a = 1f + _bar._force;
+				launchX = 1f + _bar._force;
 			}
 			else if(_bar._force < 0f) {
-				a = -1f + _bar._force;
+				launchX = -1f + _bar._force;
 			}
-			_rb.AddForce(new Vector2(a, 1f) * 10f, ForceMode2D.Impulse);
+			_rb.AddForce(new Vector2(launchX, 1f) * 10f, ForceMode2D.Impulse);
 		}
 		if(_start) {
 			// Keeps vertical speed at least 5; anything slower snaps to 15 in the same direction,

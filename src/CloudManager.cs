@@ -72,10 +72,10 @@ public class CloudManager : MonoSingleton<CloudManager>
                 // 0.1, 0.3 and 0.5.
                 this._cloudPosZ += 0.01f;
                             
-                GameObject __cloud= Instantiate(this.Cloud[i], new Vector3(Random.Range(-1.0f, 1.0f) * 10f,  Random.Range(-2f, 6f) * 3f, _cloudPosBase + this._cloudPosZ), Quaternion.identity) as GameObject;
-                __cloud.transform.localScale = Vector3.one * Random.Range(0.6f, 1.4f);
-                __cloud.SetActive(true);
-                __cloud.transform.parent = this.transform;
+                GameObject cloud= Instantiate(this.Cloud[i], new Vector3(Random.Range(-1.0f, 1.0f) * 10f,  Random.Range(-2f, 6f) * 3f, _cloudPosBase + this._cloudPosZ), Quaternion.identity) as GameObject;
+                cloud.transform.localScale = Vector3.one * Random.Range(0.6f, 1.4f);
+                cloud.SetActive(true);
+                cloud.transform.parent = this.transform;
             }
        
             // Extra clouds use random templates on top of one guaranteed copy of each.
@@ -97,10 +97,10 @@ public class CloudManager : MonoSingleton<CloudManager>
               
                 this._cloudPosZ += 0.01f;
                         
-                GameObject __cloud= Instantiate(this.Cloud[kBg], new Vector3(Random.Range(-3f, 3f) * 3f, Random.Range(-2f, 6f) * 3f, _cloudPosBase + this._cloudPosZ), Quaternion.identity) as GameObject;
-                __cloud.transform.localScale = Vector3.one * Random.Range(0.6f, 1.4f);
-                __cloud.SetActive(true);
-                __cloud.transform.parent = this.transform;
+                GameObject cloud= Instantiate(this.Cloud[kBg], new Vector3(Random.Range(-3f, 3f) * 3f, Random.Range(-2f, 6f) * 3f, _cloudPosBase + this._cloudPosZ), Quaternion.identity) as GameObject;
+                cloud.transform.localScale = Vector3.one * Random.Range(0.6f, 1.4f);
+                cloud.SetActive(true);
+                cloud.transform.parent = this.transform;
             }
            
         }

@@ -155,18 +155,18 @@ public class JailBreakerManager : MonoBehaviour
 
     void LangChange()
     {
-        string _str = DataManager.SharedInstance.Lang;
+        string _lang = DataManager.SharedInstance.Lang;
 
-        tk2dSprite _2 = transform.FindChild("MainObject/Title/ImgText").GetComponent<tk2dSprite>();
-        _2.spriteId = _2.GetSpriteIdByName(_str + "arcade");
-        tk2dSprite _3 = transform.FindChild("MainObject/START").GetComponent<tk2dSprite>();
-        _3.spriteId = _3.GetSpriteIdByName(_str + "play");
-        tk2dSprite _4 = transform.FindChild("MainObject/EXIT/TEXT").GetComponent<tk2dSprite>();
-        _4.spriteId = _2.GetSpriteIdByName(_str + "exit_b");
-        tk2dSprite _5 = transform.FindChild("MainObject/ShowAd/ImgText").GetComponent<tk2dSprite>();
-        _5.spriteId = _5.GetSpriteIdByName(_str + "play_again");
-        tk2dSprite _6 = transform.FindChild("MainObject/GameOver").GetComponent<tk2dSprite>();
-        _6.spriteId = _6.GetSpriteIdByName(_str + "game_over");
+        tk2dSprite _title = transform.FindChild("MainObject/Title/ImgText").GetComponent<tk2dSprite>();
+        _title.spriteId = _title.GetSpriteIdByName(_lang + "arcade");
+        tk2dSprite _start = transform.FindChild("MainObject/START").GetComponent<tk2dSprite>();
+        _start.spriteId = _start.GetSpriteIdByName(_lang + "play");
+        tk2dSprite _exit = transform.FindChild("MainObject/EXIT/TEXT").GetComponent<tk2dSprite>();
+        _exit.spriteId = _title.GetSpriteIdByName(_lang + "exit_b");
+        tk2dSprite _adRetry = transform.FindChild("MainObject/ShowAd/ImgText").GetComponent<tk2dSprite>();
+        _adRetry.spriteId = _adRetry.GetSpriteIdByName(_lang + "play_again");
+        tk2dSprite _gameOverText = transform.FindChild("MainObject/GameOver").GetComponent<tk2dSprite>();
+        _gameOverText.spriteId = _gameOverText.GetSpriteIdByName(_lang + "game_over");
 
 
     }

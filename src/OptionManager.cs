@@ -180,8 +180,8 @@ public class OptionManager : MonoSingleton<OptionManager>
 			_TutoText2.spriteId = _TutoText2.GetSpriteIdByName(lang + "tap_to_jump_b");
 		}
 
-		tk2dSprite _TutoText4 = transform.FindChild("Howtoplay/Base/ImgText_c").GetComponent<tk2dSprite>();
-		_TutoText4.spriteId = _TutoText4.GetSpriteIdByName(lang + "tap_to_jump_c");
+		tk2dSprite _TutoText3 = transform.FindChild("Howtoplay/Base/ImgText_c").GetComponent<tk2dSprite>();
+		_TutoText3.spriteId = _TutoText3.GetSpriteIdByName(lang + "tap_to_jump_c");
 
 		tk2dSprite _TutoTitle = transform.FindChild("Howtoplay/Title/ImgText").GetComponent<tk2dSprite>();
 		_TutoTitle.spriteId = _TutoTitle.GetSpriteIdByName(lang + "how_to_play");
@@ -855,14 +855,14 @@ public class OptionManager : MonoSingleton<OptionManager>
 	}
 	#endregion
 
-	private void OnApplicationPause(bool flag)
+	private void OnApplicationPause(bool pauseStatus)
 	{
 		if (Application.loadedLevelName == "Splash" && SplashManager.inst.GoogleLogoActive)
 		{
 			return;
 		}
 
-		if (flag)
+		if (pauseStatus)
 		{
 			// Going to the background pauses the game unless an ad set _AdPause; the time is
 			// recorded for the resume check below.

@@ -23,11 +23,11 @@ public class PlatformShop : MonoBehaviour {
     /// Start runs for this to take effect.
     /// </summary>
     private void Init() {
-        Transform Floor0 = this.transform.FindChild("Floor" + _iFloor);
+        Transform Floor = this.transform.FindChild("Floor" + _iFloor);
 
-        if(Floor0 != null) {
+        if(Floor != null) {
             // Once the floor is found, its "sh002" child must exist.
-            Floor0.transform.FindChild("sh002").gameObject.SetActive(false);
+            Floor.transform.FindChild("sh002").gameObject.SetActive(false);
         }
     }
 

@@ -22,10 +22,10 @@ public class PlatformSlot : MonoBehaviour {
         // The floor matching FloorHeight hides its "sh002" child, and FloorHeight must be set
         // before Start. If FloorHeight is 1, Floor1's "sh002" is hidden and then still given a
         // sprite below.
-        Transform Floor0 = this.transform.FindChild("Floor" + _iFloor);
+        Transform Floor = this.transform.FindChild("Floor" + _iFloor);
 
-        if(Floor0 != null) {
-            Floor0.transform.FindChild("sh002").gameObject.SetActive(false);
+        if(Floor != null) {
+            Floor.transform.FindChild("sh002").gameObject.SetActive(false);
         }
 
         if(this.transform.FindChild("Floor1/sh002") != null) {

@@ -74,12 +74,12 @@ public class PlatformTower2 : MonoBehaviour {
     }
 
     private void TowerAnim() {
-        float _Speed = Random.Range(1.0f, 2.0f);
+        float _Duration = Random.Range(1.0f, 2.0f);
         // The top rises to (6 - floor) × 3.5. For floor 2 that is 14. The shaft scales to one more
         // than that value over the same random time from 1 to 2 seconds, so the two stay in step.
-        LeanTween.moveLocalY(TOWER_TOP.gameObject, (6 - _targetFloor) * 3.5f, _Speed).setLoopPingPong();
+        LeanTween.moveLocalY(TOWER_TOP.gameObject, (6 - _targetFloor) * 3.5f, _Duration).setLoopPingPong();
 
-        LeanTween.scaleY(TOWER_ELV.gameObject, 1.0f + ((6 - _targetFloor) * 3.5f), _Speed).setLoopPingPong();
+        LeanTween.scaleY(TOWER_ELV.gameObject, 1.0f + ((6 - _targetFloor) * 3.5f), _Duration).setLoopPingPong();
     }
 
     public void TowerSetting(int _floor, string TowerName) {

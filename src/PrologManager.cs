@@ -351,12 +351,12 @@ public class PrologManager : MonoBehaviour {
         {
             if (ArrayTEXT.Length > 0)
             {
-                int textLengh = 0;
-                while (textLengh < ArrayTEXT.Length)
+                int textIndex = 0;
+                while (textIndex < ArrayTEXT.Length)
                 {
-                    ArrayTEXT[textLengh].SetActive(false);
+                    ArrayTEXT[textIndex].SetActive(false);
                     yield return new WaitForSeconds(0.1f);
-                    textLengh++;
+                    textIndex++;
                 }
             }
         }

@@ -60,8 +60,8 @@ public class ReviewManager : MonoBehaviour {
         tk2dSprite _reviewButtonClose = transform.FindChild("MainObject/EXIT/TEXT").GetComponent<tk2dSprite>();
         _reviewButtonClose.spriteId = _reviewButtonClose.GetSpriteIdByName(lang + "exit_b");
         
-        tk2dSprite _reviewCloseSprite = transform.FindChild("MainObject/Review/TEXT").GetComponent<tk2dSprite>();
-        _reviewCloseSprite.spriteId = _reviewCloseSprite.GetSpriteIdByName(lang + "did_you_have_fun");
+        tk2dSprite _reviewTextSprite = transform.FindChild("MainObject/Review/TEXT").GetComponent<tk2dSprite>();
+        _reviewTextSprite.spriteId = _reviewTextSprite.GetSpriteIdByName(lang + "did_you_have_fun");
 	}
 	
 	public void ReviewClose()

@@ -52,11 +52,11 @@ public class SlideManager : MonoBehaviour {
 			if (g.position.x < MonoSingleton<MINIGAME_JUMP_MANAGER> .inst.Player.transform.position.x - 50f) {
 				// Child names must be their numeric index, because the name picks both the array
 				// slot and which of the three kinds is recycled.
-				int _int = System.Convert.ToInt32 (g.name);
-				if (_int % 3 == 2) {
+				int index = System.Convert.ToInt32 (g.name);
+				if (index % 3 == 2) {
 					LinePosition += 20f;
-					BGObject [_int].localPosition = BGObject [_int].localPosition.sX (LinePosition);
-					tk2dSprite tk = BGObject [_int].GetComponent<tk2dSprite> ();
+					BGObject [index].localPosition = BGObject [index].localPosition.sX (LinePosition);
+					tk2dSprite tk = BGObject [index].GetComponent<tk2dSprite> ();
 					// Building sprite numbers wrap after 12 and restart from back00.
 					if (BGBuildingNum > 12) {
 						BGBuildingNum = 0;
@@ -65,15 +65,15 @@ public class SlideManager : MonoBehaviour {
 					tk.spriteId = tk.GetSpriteIdByName (string.Format ("back{0:00}", BGBuildingNum));
 					BGBuildingNum++;
 
-				} else if(_int % 3==0 ) {
+				} else if(index % 3==0 ) {
 
 					LinePosition += 20f;
-					BGObject [_int].localPosition = BGObject [_int].localPosition.sX (LinePosition);
+					BGObject [index].localPosition = BGObject [index].localPosition.sX (LinePosition);
 					g.localScale = Vector3.one * Random.Range (0.7f, 1.2f);
 
 				} else {
 					LinePosition += 12f;
-					BGObject [_int].localPosition = BGObject [_int].localPosition.sX (LinePosition);
+					BGObject [index].localPosition = BGObject [index].localPosition.sX (LinePosition);
 					g.localScale = Vector3.one * Random.Range (0.7f, 1.2f);
 				}
 			}

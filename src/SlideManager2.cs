@@ -31,9 +31,9 @@ public class SlideManager2 : MonoBehaviour {
 				// A piece more than 62 units behind the player moves to the front, 31 past the
 				// last one placed.
 				if (g.position.x < MonoSingleton<MINIGAME_JUMP_MANAGER> .inst.Player.transform.position.x -62f) {
-					int _int = System.Convert.ToInt32 (g.name);
+					int index = System.Convert.ToInt32 (g.name);
 					LinePosition += 31f;
-					BGObject [_int].localPosition = BGObject [_int].localPosition.sX(LinePosition);
+					BGObject [index].localPosition = BGObject [index].localPosition.sX(LinePosition);
 					BGBuildingNum++;
 				}
 			}

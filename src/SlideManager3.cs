@@ -29,12 +29,12 @@ public class SlideManager3 : MonoBehaviour {
 	private void Update() {
 		foreach (Transform g in BGObject) {
 			if (g.position.x < MonoSingleton<MINIGAME_JUMP_MANAGER> .inst.Player.transform.position.x -34f) {
-				int _int = System.Convert.ToInt32 (g.name);
+				int index = System.Convert.ToInt32 (g.name);
 				LinePosition += 22.5f;
-				BGObject [_int].position = BGObject [_int].position.sX(LinePosition);
+				BGObject [index].position = BGObject [index].position.sX(LinePosition);
 				BGBuildingNum++;
 				// Sets the same position as the line above, since g is the same child as
-				// BGObject[_int] when names match indices.
+				// BGObject[index] when names match indices.
 				g.position = g.position.sX (LinePosition);
 			}
 		}

@@ -387,8 +387,8 @@ public class Training2Manager : MonoBehaviour
 		case 0 :
 			Gold.SetActive(true);
 			GoldText.spriteId = GoldText.GetSpriteIdByName("1");
-			var _sclae1 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
-			_sclae1.onComplete += delegate()
+			var _scale1 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
+			_scale1.onComplete += delegate()
 			{
 				MINIGAME_JUMP_MANAGER.inst.CoinChange(1);
 				MINIGAME_JUMP_MANAGER.inst.CoinMoveEvent(_mainObject.transform.position.pZ(-5f), 0f, 1);
@@ -399,8 +399,8 @@ public class Training2Manager : MonoBehaviour
 		case 1 :
 			Gold.SetActive(true);
 			GoldText.spriteId = GoldText.GetSpriteIdByName("3");
-			var _sclae3 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
-			_sclae3.onComplete += delegate()
+			var _scale3 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
+			_scale3.onComplete += delegate()
 			{
 				MINIGAME_JUMP_MANAGER.inst.CoinChange(3);
 				MINIGAME_JUMP_MANAGER.inst.CoinMoveEvent(_mainObject.transform.position.pZ(-5f), 0f, 1);
@@ -411,8 +411,8 @@ public class Training2Manager : MonoBehaviour
 		case 2 :
 			Gold.SetActive(true);
 			GoldText.spriteId = GoldText.GetSpriteIdByName("5");
-			var _sclae5 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
-			_sclae5.onComplete += delegate()
+			var _scale5 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
+			_scale5.onComplete += delegate()
 			{
 				MINIGAME_JUMP_MANAGER.inst.CoinChange(5);
 				MINIGAME_JUMP_MANAGER.inst.CoinMoveEvent(_mainObject.transform.position.pZ(-5f), 0f, 1);
