@@ -42,7 +42,7 @@ public class Training2Manager : MonoBehaviour
 		_whiteBack = transform.FindChild("White").gameObject;
 		_cageRect = Utils.GetScreenRenderRect(_cage.GetComponent<BoxCollider2D>());
 
-		_flyContainer = _mainObject.transform.transform.FindChild("Container").gameObject;
+		_flyContainer = _mainObject.transform.FindChild("Container").gameObject;
 
 		_mainObject.SetActive(false);
 		_mainObject.transform.localScale = Vector3.zero;
@@ -362,7 +362,7 @@ public class Training2Manager : MonoBehaviour
 	void ItemOn()
 	{
 		// Weights add up to 10000, so a roll of 0..3499 gives 3 coins, 3500..6999 gives 5 coins
-		// and 7000..9999 gives full health. The first weight is 0, so case 0 is never picked.
+		// and 7000..9999 gives full health. The first weight is 0, so Gold1 is never picked.
 		int[] _weight = { 0, 3500, 3500, 3000 };
 		int _max = 0;
 
@@ -384,7 +384,7 @@ public class Training2Manager : MonoBehaviour
 		switch (_item)
 		{
 			
-		case 0 :
+		case (int)GameInfo.ItemType.Gold1 :
 			Gold.SetActive(true);
 			GoldText.spriteId = GoldText.GetSpriteIdByName("1");
 			var _scale1 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
@@ -396,7 +396,7 @@ public class Training2Manager : MonoBehaviour
 			};
 			break;
 
-		case 1 :
+		case (int)GameInfo.ItemType.Gold3 :
 			Gold.SetActive(true);
 			GoldText.spriteId = GoldText.GetSpriteIdByName("3");
 			var _scale3 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
@@ -408,7 +408,7 @@ public class Training2Manager : MonoBehaviour
 			};
 			break;
 
-		case 2 :
+		case (int)GameInfo.ItemType.Gold5 :
 			Gold.SetActive(true);
 			GoldText.spriteId = GoldText.GetSpriteIdByName("5");
 			var _scale5 = LeanTween.scale(Gold, Vector3.one * 1.5f, 0.2f);
@@ -420,7 +420,7 @@ public class Training2Manager : MonoBehaviour
 			};
 			break;
 
-		case 3 :
+		case (int)GameInfo.ItemType.Meat :
 			Meat.SetActive(true);
 			var _scale4 = LeanTween.scale(Meat, Vector3.one * 1.5f, 0.2f);
 			_scale4.onComplete += delegate()
