@@ -50,7 +50,7 @@ public class SlotManager : MonoBehaviour {
 		
 	/// <summary>
 	/// Resets the reels and buttons for a fresh spin. Start sets _Spin_Button before the first
-	/// call, because line 101 dereferences it.
+	/// call, because this method dereferences it.
 	/// </summary>
 	private void Init()
 	{
