@@ -59,7 +59,6 @@ public class Arkanoid_ball : MonoBehaviour {
 
 		// On the bar only, the bar's last per-frame step times 10 is added to horizontal speed,
 		// letting the player steer.
-		Vector2 vel = new Vector2(_rb.velocity.x + (_bar._force * 10f), _rb.velocity.y);
-		_rb.velocity = vel;
+		_rb.velocity = new Vector2(_rb.velocity.x + (_bar._force * 10f), _rb.velocity.y);
 	}
 }

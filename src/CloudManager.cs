@@ -9,7 +9,7 @@ public class Cloud : MonoBehaviour
 {
     void OnEnable()
     {
-        LeanTween.moveLocalX(this.gameObject, (float)Random.Range(-10, 10), Random.Range(15.0f,20.0f)).setLoopPingPong();   
+        LeanTween.moveLocalX(this.gameObject, Random.Range(-10, 10), Random.Range(15.0f,20.0f)).setLoopPingPong();   
     }    
 }
 
@@ -176,7 +176,7 @@ public class CloudManager : MonoSingleton<CloudManager>
         foreach(GameObject cloud in _CloudList)
         {
             LeanTween.cancel(cloud);
-            LeanTween.moveLocalX(cloud, (float)kx[Random.Range(0,2)]  , Random.Range(2.0f,2.0f)).setEase(LeanTweenType.easeInBack);
+            LeanTween.moveLocalX(cloud, kx[Random.Range(0,2)]  , Random.Range(2.0f,2.0f)).setEase(LeanTweenType.easeInBack);
         }       
         this._CloudList.Clear();
     }

@@ -216,9 +216,7 @@ public class DataManager : ScriptableObject
 
     public bool GetCloth(int index)
     {
-        int sum = 0;
-
-        sum = _secureData.GetDataNum(SecureDataType.eCloth);
+        int sum = _secureData.GetDataNum(SecureDataType.eCloth);
         return (sum & 1 << index) > 0;
     }
 
@@ -345,8 +343,7 @@ public class DataManager : ScriptableObject
         Data.Add("moreappsDUCK", _moreappsDUCK);
         Data.Add("xmasevent", _xmasevent);
 
-        string Json = JSON.JsonEncode(Data);
-        return Json;
+        return JSON.JsonEncode(Data);
     }
 
     /// <summary>

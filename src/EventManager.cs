@@ -86,7 +86,7 @@ public class EventManager : MonoBehaviour
         this._MainObject.SetActive(true);
         this._Black.SetActive(true);
 
-        LeanTween.scale(_MainObject, Vector3.one, 0.3f).setEase(LeanTweenType.easeOutBack).setUseEstimatedTime(true); ;
+        LeanTween.scale(_MainObject, Vector3.one, 0.3f).setEase(LeanTweenType.easeOutBack).setUseEstimatedTime(true);
     }
 
     void Start()

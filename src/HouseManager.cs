@@ -84,7 +84,7 @@ public class HouseManager : MonoSingleton<HouseManager>
         // 60, 75), and id base+14 of each block is reserved for the floor's reward flag.
         for (int i = 0; i < Floor_1.Length; i++)
         {
-            if (DataManager.SharedInstance.GetCollection((i)))
+            if (DataManager.SharedInstance.GetCollection(i))
             {
                 Floor_1[i] = 1;
                 // The web overlay is hidden as soon as any one item on the floor is collected.
@@ -108,7 +108,7 @@ public class HouseManager : MonoSingleton<HouseManager>
 
         for (int i = 0; i < Floor_2.Length; i++)
         {
-            if (DataManager.SharedInstance.GetCollection((i + 15)))
+            if (DataManager.SharedInstance.GetCollection(i + 15))
             {
                 Floor_2[i] = 1;
                 Floor[1].FindChild("Web").gameObject.SetActive(false);
@@ -129,7 +129,7 @@ public class HouseManager : MonoSingleton<HouseManager>
 
         for (int i = 0; i < Floor_3.Length; i++)
         {
-            if (DataManager.SharedInstance.GetCollection((i + 30)))
+            if (DataManager.SharedInstance.GetCollection(i + 30))
             {
                 Floor_3[i] = 1;
                 Floor[2].FindChild("Web").gameObject.SetActive(false);
@@ -150,7 +150,7 @@ public class HouseManager : MonoSingleton<HouseManager>
 
         for (int i = 0; i < Floor_4.Length; i++)
         {
-            if (DataManager.SharedInstance.GetCollection((i + 45)))
+            if (DataManager.SharedInstance.GetCollection(i + 45))
             {
                 Floor_4[i] = 1;
                 Floor[3].FindChild("Web").gameObject.SetActive(false);
@@ -179,7 +179,7 @@ public class HouseManager : MonoSingleton<HouseManager>
 
         for (int i = 0; i < Floor_5.Length; i++)
         {
-            if (DataManager.SharedInstance.GetCollection((i + 60)))
+            if (DataManager.SharedInstance.GetCollection(i + 60))
             {
                 Floor_5[i] = 1;
                 Floor[4].FindChild("Web").gameObject.SetActive(false);
@@ -200,7 +200,7 @@ public class HouseManager : MonoSingleton<HouseManager>
 
         for (int i = 0; i < Floor_6.Length; i++)
         {
-            if (DataManager.SharedInstance.GetCollection((i + 75)))
+            if (DataManager.SharedInstance.GetCollection(i + 75))
             {
                 Floor_6[i] = 1;
                 Floor[5].FindChild("Web").gameObject.SetActive(false);
@@ -335,7 +335,7 @@ public class HouseManager : MonoSingleton<HouseManager>
             // The "reward paid" flag sits in the last slot of the floor's block of 15 collection
             // ids. For example, floor index 1 gives 1 * 15 + 14 = 29, the same id CheckReward
             // tests to decide whether to offer the reward.
-            DataManager.SharedInstance.SetCollection((iGetReward * 15 + 14), true);
+            DataManager.SharedInstance.SetCollection(iGetReward * 15 + 14, true);
             // The flag is saved in the same step as the gold, so the reward stays hidden after a
             // restart.
             DataManager.SharedInstance.SaveData();

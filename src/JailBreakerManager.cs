@@ -487,11 +487,11 @@ public class JailBreakerManager : MonoBehaviour
         if (_JailHP <= 0) return;
         _JailHP--;
         Vector3 _touch = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        rf_touchEffect.transform.position = _touch.sZ((rf_touchEffect.transform.position.z));
+        rf_touchEffect.transform.position = _touch.sZ(rf_touchEffect.transform.position.z);
         rf_touchEffect.AnimPlay();
 
         // A new pulse starts only when the cage is idle, so rapid taps do not stack scale tweens.
-        if (!(LeanTween.isTweening(MainJail)))
+        if (!LeanTween.isTweening(MainJail))
         {
             LeanTween.scale(MainJail, Vector3.one * 1.2f, 0.2f).setLoopPingPong().setRepeat(2).setEase(LeanTweenType.easeOutBack);
         }

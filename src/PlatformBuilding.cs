@@ -75,7 +75,7 @@ public class PlatformBuilding : MonoBehaviour {
         LeanTween.moveY(_police, _policeCar.transform.position.y + 4.0f, 0.2f).setEase(LeanTweenType.easeOutSine);
         // The rise and the fall each take 0.2 seconds, and the delay makes the fall start when the
         // rise ends, so the hop lasts 0.4 seconds.
-        LeanTween.moveY(_police, _policeCar.transform.position.y + -0.5f, 0.2f).setEase(LeanTweenType.easeInSine).setDelay(0.2f);
+        LeanTween.moveY(_police, _policeCar.transform.position.y - 0.5f, 0.2f).setEase(LeanTweenType.easeInSine).setDelay(0.2f);
 
         yield return new WaitForSeconds(0.6f);
         
